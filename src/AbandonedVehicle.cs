@@ -7,7 +7,7 @@ using LSPD_First_Response;
 using SelraNo.Callouts;
 using System.Drawing;
 using System.Diagnostics;
-using SelraNo.API;
+using LSPD_First_Response.Engine.Scripting.Entities;
 
 namespace SelraNo.Callouts
 {

@@ -4,6 +4,7 @@ using Rage;
 using Rage.Native;
 using LSPD_First_Response.Mod.API;
 using LSPD_First_Response.Mod.Callouts;
+using LSPD_First_Response.Engine.Scripting.Entities;
 using System.Collections.Generic;
 
 namespace SelraNo.Callouts

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using SelraNo.Util;
 using Rage;
 using Rage.Native;
 using LSPD_First_Response.Mod.API;

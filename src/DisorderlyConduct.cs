@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Linq;
 using Rage;
-using Rage.Attributes;
 using LSPD_First_Response.Mod.API;
 using LSPD_First_Response.Mod.Callouts;
 using System.Windows;

@@ -23,7 +23,6 @@ namespace SelraNo.Callouts
     /// Fleeing is last in every enum but ETransitAssistanceState, though its number varies: 3 here
     /// would be Arrived in this enum.
     /// </summary>
-    public enum EEscort2State               { EnRoute, OnScene, Investigating, Running, Arrived, Fleeing }
     public enum EEscortState                { EnRoute, OnScene, Investigating, Arrived, Fleeing }
     public enum EFireAssistgState           { EnRoute, OnScene, Arrived, Investigating, Fleeing, Result }
     public enum EFlockHitState              { EnRoute, OnScene, Investigating, Fleeing }

@@ -7,7 +7,6 @@ using LSPD_First_Response.Mod.Callouts;
 using System.Windows.Forms;
 using System.Drawing;
 
-using SelraNo.Util;
 
 namespace SelraNo.Callouts
 {
@@ -35,7 +34,7 @@ namespace SelraNo.Callouts
 
             // Turns the camera toward a point offset from Vehicle_01 (4.8 along X, -1.5 along Y)
             // for 4000 ms, with 1500 ms easing in and out.
-            Native.NativeFunction.Natives.SET_GAMEPLAY_COORD_HINT(Vehicle_01.GetOffsetPosition(new Vector3(4.8f, -1.5f, 0f)), 4000, 1500, 1500, 1);
+            Rage.Native.NativeFunction.Natives.SET_GAMEPLAY_COORD_HINT(Vehicle_01.GetOffsetPosition(new Vector3(4.8f, -1.5f, 0f)), 4000, 1500, 1500, 1);
 
             SearchArea.IsRouteEnabled = false;
             if (SearchArea.Exists())

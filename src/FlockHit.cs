@@ -4,7 +4,6 @@ using System.Windows.Forms;
 
 using LSPD_First_Response.Mod.API;
 using LSPD_First_Response.Mod.Callouts;
-using LSPD_First_Response.Mod.API.Events;
 using LSPD_First_Response.Engine.Scripting.Entities;
 
 using Rage;
@@ -20,7 +19,7 @@ namespace SelraNo.Callouts
             /// <summary>
             /// Only EnRoute, OnScene and Fleeing are read in this file.
             /// </summary>
-            EnRoute, OnScene, Cancelled, Traffic_Stop, Arrest, Fleeing, Frisking, 
+            EnRoute, OnScene, Investigating, Cancelled, Traffic_Stop, Arrest, Fleeing, Frisking, 
         }
 
         private const VehicleDrivingFlags RushedDriving = (VehicleDrivingFlags)262710;

@@ -6,9 +6,6 @@ using LSPD_First_Response.Mod.API;
 using LSPD_First_Response.Mod.Callouts;
 using Rage;
 using Rage.Native;
-using Rage.Attributes;
-using Rage.Forms;
-using Rage.Forms.Controls;
 
 namespace SelraNo.Callouts
 {

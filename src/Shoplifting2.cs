@@ -10,7 +10,6 @@ using LSPD_First_Response.Mod.Callouts;
 using System.Windows;
 using System.Drawing;
 using LSPD_First_Response.Engine.Scripting.Entities;
-using SelraNo.Scripts;
 
 namespace SelraNo.Callouts
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using SelraNo.Constants;
 using LSPD_First_Response.Mod.API;
 using LSPD_First_Response.Mod.Callouts;
 using Rage;

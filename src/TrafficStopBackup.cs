@@ -10,7 +10,7 @@ using Rage.Native;
 
 namespace SelraNo.Callouts
 {
-    [CalloutInfo("TrafficStopBackup", 1)]
+    [CalloutInfo("TrafficStopBackup", (CalloutProbability)1)]
     public class TrafficStopBackup : Callout
     {
         #region Variables

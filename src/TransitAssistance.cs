@@ -4,7 +4,6 @@ using Rage;
 using Rage.Native;
 using LSPD_First_Response.Mod.API;
 using LSPD_First_Response.Mod.Callouts;
-using LSPD_First_Response.Mod.API.Events;
 using LSPD_First_Response.Engine.Scripting.Entities;
 
 
