@@ -16,13 +16,20 @@ namespace SelraNo.Callouts
         /// that sets calloutType, Wanted and planted search items; later calls show a plain warrant
         /// notice.
         /// </summary>
-        public void GetPedHeadshot()
+        public void GetPedHeadshot() => ShowSuspectHeadshot(Person_01, Vehicle_01, Person_01_Persona, Vehicle_01_Name, () => fullDesc == 0, rolled => { calloutType = rolled; fullDesc = 1; });
+
+        /// <summary>
+        /// The headshot notice and offence roll for a suspect driving a reported vehicle, shared by
+        /// FlockHit and VehicleBOLO: firstCall tells whether the offence is still to be rolled, and
+        /// rolled receives the calloutType it gives.
+        /// </summary>
+        internal static void ShowSuspectHeadshot(Ped Person_01, Vehicle Vehicle_01, LSPD_First_Response.Engine.Scripting.Entities.Persona Person_01_Persona, string Vehicle_01_Name, Func<bool> firstCall, Action<int> rolled)
         {
             // Runs on its own fiber because of the long sleep below, so the caller is not blocked
             // while the headshot texture loads.
             GameFiber.StartNew(delegate
             {
-                handle = NativeFunction.Natives.RegisterPedheadshot<int>(Person_01);
+                int handle = NativeFunction.Natives.RegisterPedheadshot<int>(Person_01);
                 GameFiber.Sleep(8000);
                 // If the headshot is not ready after the wait, nothing happens at all: no notice,
                 // no evidence, and fullDesc stays 0, so a later call still rolls the offence.
@@ -30,8 +37,9 @@ namespace SelraNo.Callouts
                 {
                     string text = NativeFunction.Natives.GetPedheadshotTxdString<string>(handle);
 
-                    if (fullDesc == 0)
+                    if (firstCall())
                     {
+                        int calloutType = 0;
                         Random descRandom = new Random();
                         // Next(1, 20) excludes the upper bound, giving 1 to 19. Values 1 to 7 have
                         // their own branch and 8 to 19 fall to Petty Theft, so Petty Theft comes
@@ -194,7 +202,7 @@ namespace SelraNo.Callouts
 
                         // Set only after an offence has been rolled, so evidence is planted once
                         // per callout even if this method is called again.
-                        fullDesc = 1;
+                        rolled(calloutType);
                     }
                     else
                     {
