@@ -420,14 +420,13 @@ namespace SelraNo.Callouts
                 }
                 else if (randomResult == 7)
                 {
-                    // Fleeing is set before the driver reaches the car, and the pursuit is only
-                    // created once EnterVehicle has completed.
-                    state = EPedestrianHitState.Fleeing;
+                    // The pursuit, and with it Fleeing, starts once EnterVehicle has completed.
                     Person_01.Tasks.EnterVehicle(Vehicle_01, -1).WaitForCompletion();
 					if (Person_01_Blip.Exists())
 					{
 						Person_01_Blip.Delete();
 					}
+                    state = EPedestrianHitState.Fleeing;
 					Pursuit = Functions.CreatePursuit();
                     Functions.SetPursuitIsActiveForPlayer(Pursuit, true);
                     Functions.AddPedToPursuit(Pursuit, Person_01);

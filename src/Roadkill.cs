@@ -482,8 +482,6 @@ namespace SelraNo.Callouts
                 }
                 else if (iRandomEvent == 7)
                 {
-                    state = ERoadkillState.Fleeing;
-
                     //Person_01 gets into the vehicle
                     Person_01.Tasks.EnterVehicle(Vehicle_01, -1).WaitForCompletion();
 
@@ -491,6 +489,7 @@ namespace SelraNo.Callouts
                     if (Person_01_Blip.Exists()) { Person_01_Blip.Delete(); }
 
                     //Adds the Person to the pursuit
+                    state = ERoadkillState.Fleeing;
                     Pursuit = Functions.CreatePursuit();
                     Functions.SetPursuitIsActiveForPlayer(Pursuit, true);
                     Functions.AddPedToPursuit(Pursuit, Person_01);

@@ -121,6 +121,7 @@ namespace SelraNo.Callouts
             SearchArea.Scale = 180f;
             SearchArea.Color = System.Drawing.Color.Yellow;
             SearchArea.EnableRoute(System.Drawing.Color.Yellow);
+            updating = 1;
 
             Person_01_Persona = Functions.GetPersonaForPed(Person_01);
             // Marks the ped's persona as wanted, so a check of the ped's record agrees with the

@@ -551,6 +551,11 @@ namespace SelraNo.Callouts
                 {
                     this.TalkToPerson_01();
                 }
+
+                if (state == ESuspiciousVehicleState.Investigating)
+                {
+                    this.RandomEvent_01();
+                }
             }
 
             if (state == ESuspiciousVehicleState.Fleeing)

@@ -411,15 +411,13 @@ namespace SelraNo.Callouts
                     }
                     else if (num4 == 2)
                     {
-                        // Here the state becomes Fleeing 12 seconds before Pursuit is created, so
-                        // Process runs its pursuit check during that gap.
-                        state = EUnknownTroubleState.Fleeing;
-
                         Person_01.WarpIntoVehicle(Vehicle_01, -1);
                         Person_02.WarpIntoVehicle(Vehicle_01, 0);
 
                         GameFiber.Sleep(12000);
 
+                        // Fleeing is set with the pursuit, so Process checks it only once it exists.
+                        state = EUnknownTroubleState.Fleeing;
                         Pursuit = Functions.CreatePursuit();
 
                         Functions.SetPursuitIsActiveForPlayer(Pursuit, true);
@@ -531,10 +529,6 @@ namespace SelraNo.Callouts
 
                     if (num4 == 1)
                     {
-                        // The state is set to Fleeing both here and again after the pursuit is
-                        // created. The first assignment makes Process check the pursuit during the
-                        // 16-second hold-up.
-                        state = EUnknownTroubleState.Fleeing;
                         Person_01.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
                         Person_02.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
                         Person_01.Tasks.AimWeaponAt(Person_03, -1);

@@ -272,6 +272,10 @@ namespace SelraNo
             {
                Functions.RegisterCallout(typeof(ShotSpotter));
             }
+            if (Settings.VehicleInCanal)
+            {
+               Functions.RegisterCallout(typeof(VehicleInCanal));
+            }
         }
 
         public static Assembly LSPDFRResolveEventHandler(object sender, ResolveEventArgs args)

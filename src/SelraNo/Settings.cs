@@ -69,6 +69,7 @@ namespace SelraNo
         internal static bool TrafficControl = true;
         internal static bool FlockHit = true;
         internal static bool ShotSpotter = true;
+        internal static bool VehicleInCanal = true;
         /// <summary>
         /// Seeded from the game's random helper rather than the clock, so the seed lies in 100 to
         /// 99999.
@@ -162,6 +163,7 @@ namespace SelraNo
             TrafficControl = ini.ReadBoolean("Callouts", "TrafficControl", true);
             FlockHit = ini.ReadBoolean("Callouts", "FlockHit", true);
             ShotSpotter = ini.ReadBoolean("Callouts", "ShotSpotter", true);
+            VehicleInCanal = ini.ReadBoolean("Callouts", "VehicleInCanal", true);
 
             // Police Settings
             var city = ini.ReadString("Settings", "CityPoliceVehicle", "police").Split(new[] { ',', ' ' }, StringSplitOptions.RemoveEmptyEntries);

@@ -61,6 +61,7 @@ namespace Rage
             turn.Wait();
             current = this;
             try { body(); }
+            catch (ThreadAbortException) { /* the process is ending while the fiber waits */ }
             catch (Exception e) { Simulation.Show("exception", e.ToString()); }
             finally
             {

@@ -59,6 +59,7 @@ namespace Rage
         {
             if (CurrentTask != null && CurrentTask.IsActive) CurrentTask.Status = TaskStatus.Interrupted;
             CurrentTask = new Task(ped, name, complete);
+            Simulation.Show("task", $"#{ped.Number} {name}");
             return CurrentTask;
         }
 
@@ -68,7 +69,7 @@ namespace Rage
             if (CurrentTask != null && CurrentTask.IsActive && CurrentTask.Moves && CurrentTask.IssuedAt < Simulation.TickCount) CurrentTask.Complete();
         }
 
-        public void Clear() => Give("none").Status = TaskStatus.Done;
+        public void Clear() => Give("clear").Status = TaskStatus.Done;
         public void ClearImmediately() => Clear();
 
         public Task Wander() => Give("wander");

@@ -66,11 +66,84 @@ namespace SelraNo.Tests
         {
             var got = new StringBuilder();
             for (int i = 0; i < maxTicks && !got.ToString().Contains(text); i += 10) got.Append(Send("tick 10"));
-            Assert.Contains(text, got.ToString());
+            if (!got.ToString().Contains(text))
+            {
+                string all = Output;
+                throw new Xunit.Sdk.XunitException($"{text} did not show in {maxTicks} ticks; the host printed:\n" + all.Substring(Math.Max(0, all.Length - 6000)));
+            }
             return got.ToString();
         }
 
         public void NoException() => Assert.DoesNotContain("[exception]", Output);
+
+        /// <summary>Goes on duty (once) and starts the callout; ticks until it is accepted; checks it was displayed.</summary>
+        public string Accept(string name)
+        {
+            if (!Output.Contains("> duty on")) Send("duty on");
+            string got = Send("start " + name);
+            if (!got.Contains($"[callout] {name} accepted")) got += TickUntil($"[callout] {name} accepted", 300);
+            Assert.Contains($"[callout] {name} displayed", got);
+            return got;
+        }
+
+        /// <summary>The single entity of the scene (not the player, the patrol car or a dismissed one) whose world
+        /// line matches the pattern.</summary>
+        public int One(string pattern)
+        {
+            int[] found = World("^(?!.* dismissed)(?=" + pattern.TrimStart('^') + ")").Where(n => n > 2).ToArray();
+            Assert.True(found.Length == 1, $"{found.Length} entities match {pattern}:\n{Send("world")}");
+            return found[0];
+        }
+
+        /// <summary>
+        /// Plays the scene again and again (each start ends the last) until one play prints a line that matches the
+        /// branch pattern; returns that play.
+        /// </summary>
+        public string PlayUntil(string branch, int tries, Func<string> play)
+        {
+            for (int i = 0; i < tries; i++)
+            {
+                string got = play();
+                if (Regex.IsMatch(got, branch, RegexOptions.Multiline)) return got;
+            }
+            throw new Xunit.Sdk.XunitException($"no play of {tries} reached {branch}");
+        }
+
+        /// <summary>Numbers of the suspects of the running pursuits.</summary>
+        public int[] PursuitSuspects() =>
+            Regex.Matches(Send("world"), @"^\[world\] pursuit #\d+: suspects (.*)$", RegexOptions.Multiline).Cast<Match>()
+                .SelectMany(m => Regex.Matches(m.Groups[1].Value, @"#(\d+)").Cast<Match>().Select(x => int.Parse(x.Groups[1].Value))).ToArray();
+
+        /// <summary>Arrests every suspect of the running pursuits; returns what the next tick printed.</summary>
+        public string ArrestSuspects()
+        {
+            int[] suspects = PursuitSuspects();
+            Assert.NotEmpty(suspects);
+            return Send(suspects.Select(n => "arrest " + n).Concat(new[] { "tick" }).ToArray());
+        }
+
+        /// <summary>Standing by the ped, presses the action key and ticks until the talk ends with the text.</summary>
+        public string TalkTo(int ped, string end = "[help] This subject has nothing else to say.")
+        {
+            string got = Send("goto ped " + ped, "key Y", "tick");
+            return got.Contains(end) ? got : got + TickUntil(end);
+        }
+
+        /// <summary>Entities of the scene: all but the player (#1) and the patrol car (#2).</summary>
+        public int[] Scene() => World("").Where(n => n > 2).ToArray();
+
+        /// <summary>
+        /// Presses the End key: the callout ends, none of the scene's entities stays persistent and no blip is left.
+        /// </summary>
+        public void EndsCleanly(string name)
+        {
+            Assert.Contains($"[callout] {name} ended", Send("key End", "tick"));
+            string world = Send("world");
+            foreach (Match m in Regex.Matches(world, @"^\[world\] #(\d+) .*$", RegexOptions.Multiline))
+                if (int.Parse(m.Groups[1].Value) > 2) Assert.DoesNotContain(" persistent", m.Value);
+            Assert.DoesNotContain("blip", world);
+            NoException();
+        }
 
         /// <summary>Quits the host (Finally runs) and returns what it printed.</summary>
         public string Quit()

@@ -37,7 +37,7 @@ namespace SelraNo.Tests
                 string on = s.Send("duty on", "callouts");
                 Assert.Contains("[notification] SelraNo | ~y~v3.0.0 ~o~SampleDev | ~w~has been loaded.", on);
                 string[] names = Registered(on);
-                Assert.Equal(52, names.Length);
+                Assert.Equal(53, names.Length);
                 Assert.DoesNotContain("BarFight", names);
                 Assert.Contains("StolenBike", names);
                 Assert.Contains("HighSpeedChase", names);
