@@ -81,6 +81,8 @@ namespace SelraNo.Tests
         {
             if (!Output.Contains("> duty on")) Send("duty on");
             string got = Send("start " + name);
+            // A callout whose spot is too near the player is not displayed (as in LSPDFR): it is offered again.
+            for (int i = 0; i < 50 && got.Contains($"[callout] {name} not displayed"); i++) got = Send("start " + name);
             if (!got.Contains($"[callout] {name} accepted")) got += TickUntil($"[callout] {name} accepted", 300);
             Assert.Contains($"[callout] {name} displayed", got);
             return got;
@@ -120,6 +122,26 @@ namespace SelraNo.Tests
             int[] suspects = PursuitSuspects();
             Assert.NotEmpty(suspects);
             return Send(suspects.Select(n => "arrest " + n).Concat(new[] { "tick" }).ToArray());
+        }
+
+        /// <summary>
+        /// Plays until a pursuit is made: the callout goes on while its suspects are free and ends, with the pursuit, once
+        /// they are arrested.
+        /// </summary>
+        public void PursuitEndsTheCallout(string name, int tries, Func<string> play)
+        {
+            string got = PlayUntil(@"^\[pursuit\] #\d+ suspect", tries, play);
+            Assert.DoesNotContain($"[callout] {name} ended", got.Substring(got.IndexOf("[pursuit]", StringComparison.Ordinal)));
+            Assert.DoesNotContain($"[callout] {name} ended", Send("tick 5"));
+            Assert.Contains($"[callout] {name} ended", ArrestSuspects());
+            NoException();
+        }
+
+        /// <summary>Where the player stands now.</summary>
+        public float[] PlayerPosition()
+        {
+            Match m = Regex.Match(Send("world"), @"^\[world\] #1 Ped \S+ at (\S+) (\S+) (\S+) ", RegexOptions.Multiline);
+            return new[] { float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value) };
         }
 
         /// <summary>Standing by the ped, presses the action key and ticks until the talk ends with the text.</summary>
