@@ -234,10 +234,11 @@ namespace SelraNo.Callouts
         {
             base.End();
 
-            // Dismiss hands the peds back to the game instead of deleting them, so they stay in
-            // place while the player is nearby.
+            // Dismiss hands the peds and the car back to the game instead of deleting them, so
+            // they stay in place while the player is nearby.
             if (Person_01.Exists()) { Person_01.Dismiss(); }
             if (Person_02.Exists()) { Person_02.Dismiss(); }
+            if (Vehicle_01.Exists()) { Vehicle_01.Dismiss(); }
             if (tempBlip_01.Exists()) { tempBlip_01.Delete(); }
 
             Game.DisplayHelp("Callout ended.");

@@ -160,6 +160,12 @@ namespace SelraNo.Tests
         public void EndsCleanly(string name)
         {
             Assert.Contains($"[callout] {name} ended", Send("key End", "tick"));
+            Cleared();
+        }
+
+        /// <summary>None of the scene's entities stays persistent and no blip is left.</summary>
+        public void Cleared()
+        {
             string world = Send("world");
             foreach (Match m in Regex.Matches(world, @"^\[world\] #(\d+) .*$", RegexOptions.Multiline))
                 if (int.Parse(m.Groups[1].Value) > 2) Assert.DoesNotContain(" persistent", m.Value);
