@@ -14,6 +14,7 @@ namespace SelraNo.Tests
         private readonly StringBuilder all = new StringBuilder();
         private Process process;
         private int sync;
+        private bool onDuty;
 
         public HostSession(string ini = null)
         {
@@ -23,7 +24,9 @@ namespace SelraNo.Tests
 
         public string GameFolder { get; } = Path.Combine(Path.GetTempPath(), "selrano-" + Guid.NewGuid().ToString("N"));
         public string IniPath => Path.Combine(GameFolder, "Plugins", "LSPDFR", "SelraNo.ini");
-        /// <summary>All the host printed so far.</summary>
+        private string exception;
+
+        /// <summary>What the host printed last (the tail of its output).</summary>
         public string Output => all.ToString();
 
         /// <summary>Starts the host (Initialize runs) and returns what it printed before the first command.</summary>
@@ -50,8 +53,13 @@ namespace SelraNo.Tests
             process.StandardInput.Flush();
             var got = new StringBuilder();
             string line;
-            while ((line = process.StandardOutput.ReadLine()) != null && line != "> " + marker) got.AppendLine(line);
+            while ((line = process.StandardOutput.ReadLine()) != null && line != "> " + marker)
+            {
+                got.AppendLine(line);
+                if (exception == null && line.StartsWith("[exception]")) exception = line;
+            }
             all.Append(got);
+            if (all.Length > 200000) all.Remove(0, all.Length - 20000);
             Assert.True(line != null, "the host stopped:\n" + Output);
             return got.ToString();
         }
@@ -74,12 +82,13 @@ namespace SelraNo.Tests
             return got.ToString();
         }
 
-        public void NoException() => Assert.DoesNotContain("[exception]", Output);
+        public void NoException() => Assert.True(exception == null, exception);
 
         /// <summary>Goes on duty (once) and starts the callout; ticks until it is accepted; checks it was displayed.</summary>
         public string Accept(string name)
         {
-            if (!Output.Contains("> duty on")) Send("duty on");
+            if (!onDuty) Send("duty on");
+            onDuty = true;
             string got = Send("start " + name);
             // A callout whose spot is too near the player is not displayed (as in LSPDFR): it is offered again.
             for (int i = 0; i < 50 && got.Contains($"[callout] {name} not displayed"); i++) got = Send("start " + name);
@@ -142,6 +151,18 @@ namespace SelraNo.Tests
         {
             Match m = Regex.Match(Send("world"), @"^\[world\] #1 Ped \S+ at (\S+) (\S+) (\S+) ", RegexOptions.Multiline);
             return new[] { float.Parse(m.Groups[1].Value), float.Parse(m.Groups[2].Value), float.Parse(m.Groups[3].Value) };
+        }
+
+        /// <summary>
+        /// Goes to the ped (the single one matching the pattern): its help line shows; the action key starts the talk
+        /// (a subtitle line). Returns the ped's number.
+        /// </summary>
+        public int TalkStarts(string pedPattern, string help = "[help] Press ~y~Y~w~ to interact with the subject.")
+        {
+            int ped = One(pedPattern);
+            Assert.Contains(help, Send("goto ped " + ped, "tick"));
+            Assert.Contains("[subtitle]", Send("key Y", "tick 3"));
+            return ped;
         }
 
         /// <summary>Standing by the ped, presses the action key and ticks until the talk ends with the text.</summary>

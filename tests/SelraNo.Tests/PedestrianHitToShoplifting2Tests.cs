@@ -1,60 +1,301 @@
+using System.Linq;
 using Xunit;
 
 namespace SelraNo.Tests
 {
     public class PedestrianHitTests
     {
-        /// <summary>To the talk with the driver (Person_01) and its end; returns all printed.</summary>
-        private static string Talk(HostSession s, out int driver)
+        /// <summary>Accepts the callout, talks to the driver (the ped with the yellow route blip) and waits for the reaction.</summary>
+        internal static string TalkToTheDriver(HostSession s, string name, out int driver)
         {
-            string got = s.Accept("PedestrianHit");
-            driver = s.One(@"^Ped .* blip #\d+ Yellow route");
-            got += s.Send("goto ped " + driver, "tick");
-            Assert.Contains("[help] Press ~y~Y~w~ to interact with the subject.", got);
-            s.TalkTo(driver);
-            return s.Send("tick 90");
-        }
-
-        [Fact]
-        public void DriverThatDrivesOffIsChasedUntilArrested()
-        {
-            using (var s = new HostSession())
-            {
-                int driver = 0;
-                string play = s.PlayUntil(@"enter #\d+\n[\s\S]*^\[pursuit\]", 1500, () => Talk(s, out driver));
-                Assert.Contains("[pursuit]", play);
-                Assert.DoesNotContain("[callout] PedestrianHit ended", play);
-                Assert.DoesNotContain("ended", s.Send("tick 20"));
-                Assert.Contains("[callout] PedestrianHit ended", s.Send("arrest " + driver, "tick"));
-                s.NoException();
-            }
-        }
-    }
-
-    public class RoadkillTests
-    {
-        private static string Talk(HostSession s, out int driver)
-        {
-            s.Accept("Roadkill");
+            s.Accept(name);
             driver = s.One(@"^Ped .* blip #\d+ Yellow route");
             Assert.Contains("[help] Press ~y~Y~w~ to interact with the subject.", s.Send("goto ped " + driver, "tick"));
             s.TalkTo(driver);
             return s.Send("tick 90");
         }
 
-        [Fact]
-        public void DriverThatDrivesOffIsChasedUntilArrested()
+        /// <summary>The driver who gets back in the car is chased; the callout ends only when the chase does.</summary>
+        internal static void DriverWhoDrivesOffIsChased(string name, int tries)
         {
             using (var s = new HostSession())
             {
                 int driver = 0;
-                string play = s.PlayUntil(@"enter #\d+\n[\s\S]*^\[pursuit\]", 1000, () => Talk(s, out driver));
-                Assert.Contains("[pursuit]", play);
-                Assert.DoesNotContain("[callout] Roadkill ended", play);
+                string play = s.PlayUntil(@"enter #\d+\n[\s\S]*^\[pursuit\]", tries, () => TalkToTheDriver(s, name, out driver));
+                Assert.DoesNotContain($"[callout] {name} ended", play);
                 Assert.DoesNotContain("ended", s.Send("tick 20"));
-                Assert.Contains("[callout] Roadkill ended", s.Send("arrest " + driver, "tick"));
+                Assert.Contains($"[callout] {name} ended", s.Send("arrest " + driver, "tick"));
                 s.NoException();
             }
+        }
+
+        [Fact]
+        public void DriverTalksAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("PedestrianHit");
+                s.One(@"^Ped .* persistent dead .*blip #\d+ Green");
+                s.TalkStarts(@"^Ped .* blip #\d+ Yellow route");
+                s.EndsCleanly("PedestrianHit");
+            }
+        }
+
+        [Fact]
+        public void DriverThatDrivesOffIsChasedUntilArrested() => DriverWhoDrivesOffIsChased("PedestrianHit", 1500);
+    }
+
+    public class PersonWithWeaponTests
+    {
+        [Fact]
+        public void SuspectReactsToThePlayerAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("PersonWithWeapon");
+                int suspect = s.One(@"^Ped .* persistent");
+                Assert.Contains("blip", s.Send("world"));
+                Assert.Contains("[task] #" + suspect, s.Send("goto ped " + suspect, "tick 2"));
+                s.EndsCleanly("PersonWithWeapon");
+            }
+        }
+
+        [Fact]
+        public void SuspectThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("PersonWithWeapon", 1000, () =>
+                {
+                    s.Accept("PersonWithWeapon");
+                    return s.Send("goto ped " + s.One(@"^Ped .* persistent"), "tick 3");
+                });
+        }
+    }
+
+    public class PetTrappedTests
+    {
+        [Fact]
+        public void OwnerTalksThenTheWindowIsBrokenAndThePetFreed()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("PetTrapped");
+                int pet = s.One(@"^Ped a_c_\w+ .* in #\d+");
+                int owner = s.One(@"^Ped (?!a_c_).* persistent .*blip");
+                s.Send("goto ped " + owner, "tick");
+                string talk = s.TalkTo(owner, "next to the passanger window to break it open.");
+                int car = s.One(@"^Vehicle .* persistent");
+                string freed = s.Send("goto vehicle " + car, "key Y", "tick 3");
+                Assert.Contains($"[task] #{pet} leave vehicle", freed);
+                Assert.Contains("[help] You can use ~o~Stop The Ped ~w~to call animal control", freed);
+                Assert.Contains(pet, s.World(@"^Ped a_c_\w+ .* dead"));
+                s.EndsCleanly("PetTrapped");
+            }
+        }
+    }
+
+    public class PoliceImpersonatorTests
+    {
+        [Fact]
+        public void VehicleIsLocatedAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("PoliceImpersonator");
+                int suspect = s.One(@"^Ped .* persistent in #\d+");
+                Assert.Contains("[help] Vehicle located. Conduct a traffic stop", s.Send("goto ped " + suspect, "tick 2"));
+                s.EndsCleanly("PoliceImpersonator");
+            }
+        }
+
+        [Fact]
+        public void SuspectThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("PoliceImpersonator", 2000, () =>
+                {
+                    s.Accept("PoliceImpersonator");
+                    return s.Send("goto ped " + s.One(@"^Ped .* persistent in #\d+"), "tick 3");
+                });
+        }
+    }
+
+    public class RoadRageTests
+    {
+        [Fact]
+        public void DriversReactOnArrivalAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("RoadRage");
+                Assert.NotEmpty(s.World(@"^Vehicle .* persistent"));
+                Assert.Contains("[task] #", s.Send("goto callout", "tick 2"));
+                s.EndsCleanly("RoadRage");
+            }
+        }
+
+        [Fact]
+        public void DriverThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("RoadRage", 500, () => { s.Accept("RoadRage"); return s.Send("goto callout", "tick 100"); });
+        }
+    }
+
+    public class RoadRage2Tests
+    {
+        [Fact]
+        public void SuspectIsLocatedAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("RoadRage2");
+                int suspect = s.One(@"^Ped .* persistent in #\d+ task: cruise");
+                Assert.Contains("[help] Suspect located, preform a traffic stop", s.Send("goto ped " + suspect, "tick 2"));
+                s.EndsCleanly("RoadRage2");
+            }
+        }
+
+        [Fact]
+        public void SuspectThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("RoadRage2", 200, () => { s.Accept("RoadRage2"); return s.Send("goto callout", "tick 5"); });
+        }
+    }
+
+    public class RoadkillTests
+    {
+        [Fact]
+        public void DriverTalksAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("Roadkill");
+                s.One(@"^Ped a_c_\w+ .* dead");
+                s.TalkStarts(@"^Ped .* blip #\d+ Yellow route");
+                s.EndsCleanly("Roadkill");
+            }
+        }
+
+        [Fact]
+        public void DriverThatDrivesOffIsChasedUntilArrested() => PedestrianHitTests.DriverWhoDrivesOffIsChased("Roadkill", 1000);
+    }
+
+    public class SecurityAssistanceTests
+    {
+        [Fact]
+        public void GuardTalksOnTheActionKeyAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                int guard = 0;
+                // calloutType 2 has the subjects wait to be spoken to.
+                s.PlayUntil(@"^\[help\] Press ~y~Y~w~ to interact with the subject\.", 200, () =>
+                {
+                    s.Accept("SecurityAssistance");
+                    guard = s.One(@"^Ped .*blip #\d+ \w+ route");
+                    return s.Send("goto ped " + guard, "tick");
+                });
+                Assert.Contains("[subtitle]", s.Send("key Y", "tick 3"));
+                s.EndsCleanly("SecurityAssistance");
+            }
+        }
+
+        [Fact]
+        public void SubjectThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("SecurityAssistance", 1000, () => { s.Accept("SecurityAssistance"); return s.Send("goto callout", "tick 200"); });
+        }
+    }
+
+    public class ShootingChaseTests
+    {
+        [Fact]
+        public void PursuitEndsWhenTheShootersAreArrested()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("ShootingChase");
+                Assert.NotEmpty(s.World(@"^Ped .* persistent in #\d+ .*blip"));
+                // Process waits 8 s after starting the chase before it checks the pursuit again.
+                s.PursuitEndsTheCallout("ShootingChase", 1, () => s.Send("goto callout", "tick 90"));
+            }
+        }
+
+        [Fact]
+        public void EndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("ShootingChase");
+                s.Send("goto callout", "tick 90");
+                s.EndsCleanly("ShootingChase");
+            }
+        }
+    }
+
+    public class ShopliftingTests
+    {
+        [Fact]
+        public void ClerkTalksOnTheActionKeyAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                int clerk = 0;
+                s.PlayUntil(@"^\[help\] Press ~y~Y~w~ to interact with the subject\.", 200, () =>
+                {
+                    s.Accept("Shoplifting");
+                    clerk = s.One(@"^Ped .*blip #\d+ \w+ route");
+                    return s.Send("goto ped " + clerk, "tick");
+                });
+                Assert.Contains("[subtitle]", s.Send("key Y", "tick 3"));
+                s.EndsCleanly("Shoplifting");
+            }
+        }
+
+        [Fact]
+        public void ShoplifterThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("Shoplifting", 1000, () =>
+                {
+                    s.Accept("Shoplifting");
+                    int clerk = s.One(@"^Ped .*blip #\d+ \w+ route");
+                    string got = s.Send("goto ped " + clerk, "tick");
+                    return got.Contains("to interact") ? got + s.TalkTo(clerk) + s.Send("tick 200") : got + s.Send("tick 200");
+                });
+        }
+    }
+
+    public class Shoplifting2Tests
+    {
+        [Fact]
+        public void ClerkTalksOnTheActionKeyAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("Shoplifting2");
+                s.TalkStarts(@"^Ped .*blip #\d+ \w+ route");
+                s.EndsCleanly("Shoplifting2");
+            }
+        }
+
+        [Fact]
+        public void ShoplifterThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("Shoplifting2", 500, () =>
+                {
+                    s.Accept("Shoplifting2");
+                    int clerk = s.One(@"^Ped .*blip #\d+ \w+ route");
+                    s.Send("goto ped " + clerk, "tick");
+                    s.TalkTo(clerk);
+                    int suspect = s.World(@"^Ped (?!.* dismissed).* persistent").First(n => n > 2 && n != clerk);
+                    s.TalkTo(suspect, "[help] Based on the information gathered, decide whether you have enough probable cause");
+                    return s.Send("tick 100");
+                });
         }
     }
 }
