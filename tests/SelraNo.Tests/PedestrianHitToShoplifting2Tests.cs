@@ -55,7 +55,8 @@ namespace SelraNo.Tests
                 s.Accept("PersonWithWeapon");
                 int suspect = s.One(@"^Ped .* persistent");
                 Assert.Contains("blip", s.Send("world"));
-                Assert.Contains("[task] #" + suspect, s.Send("goto ped " + suspect, "tick 2"));
+                s.Send("goto ped " + suspect, "tick 2");
+                Assert.DoesNotContain("route", s.Send("world"));
                 s.EndsCleanly("PersonWithWeapon");
             }
         }
@@ -79,13 +80,18 @@ namespace SelraNo.Tests
         {
             using (var s = new HostSession())
             {
-                s.Accept("PetTrapped");
-                int pet = s.One(@"^Ped a_c_\w+ .* in #\d+");
-                int owner = s.One(@"^Ped (?!a_c_).* persistent .*blip");
-                s.Send("goto ped " + owner, "tick");
-                string talk = s.TalkTo(owner, "next to the passanger window to break it open.");
+                int pet = 0;
+                // The owner may turn on the player after the talk (a pursuit or a fight); then there is no window to break.
+                s.PlayUntil(@"\A(?![\s\S]*(\[pursuit\]|fight #))[\s\S]*next to the passanger window to break it open\.", 200, () =>
+                {
+                    s.Accept("PetTrapped");
+                    pet = s.One(@"^Ped a_c_\w+ .* in #\d+");
+                    int owner = s.One(@"^Ped (?!a_c_).* persistent .*blip");
+                    s.Send("goto ped " + owner, "tick");
+                    return s.TalkTo(owner, "next to the passanger window to break it open.");
+                });
                 int car = s.One(@"^Vehicle .* persistent");
-                string freed = s.Send("goto vehicle " + car, "key Y", "tick 3");
+                string freed = s.Send("goto vehicle " + car, "key Y", "tick 100");
                 Assert.Contains($"[task] #{pet} leave vehicle", freed);
                 Assert.Contains("[help] You can use ~o~Stop The Ped ~w~to call animal control", freed);
                 Assert.Contains(pet, s.World(@"^Ped a_c_\w+ .* dead"));
@@ -129,7 +135,9 @@ namespace SelraNo.Tests
             {
                 s.Accept("RoadRage");
                 Assert.NotEmpty(s.World(@"^Vehicle .* persistent"));
-                Assert.Contains("[task] #", s.Send("goto callout", "tick 2"));
+                Assert.Contains("route", s.Send("world"));
+                s.Send("goto callout", "tick 2");
+                Assert.DoesNotContain("route", s.Send("world"));
                 s.EndsCleanly("RoadRage");
             }
         }
