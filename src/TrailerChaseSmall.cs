@@ -133,6 +133,9 @@ namespace SelraNo.Callouts
             if (SuspectVehicle.Exists())
                 SuspectVehicle.Dismiss();
 
+            if (SuspectTrailer.Exists())
+                SuspectTrailer.Dismiss();
+
             Game.DisplayHelp("Callout ended.");
         }
     }

@@ -107,29 +107,35 @@ namespace SelraNo.Tests
 
     public class FlockHitTests
     {
-        [Fact]
-        public void HeadshotNoticeThenTheSuspectIsFoundNearby()
+        /// <summary>Shared by FlockHit and VehicleBOLO: the headshot notice comes, then the suspect is found nearby.</summary>
+        internal static void HeadshotNoticeThenTheSuspect(string name)
         {
             using (var s = new HostSession())
             {
-                s.Accept("FlockHit");
+                s.Accept(name);
                 int suspect = s.One(@"^Ped .* persistent in #\d+");
                 Assert.Contains("Vehicle Description: ~y~", s.TickUntil("Vehicle Description: ~y~", 100));
                 Assert.Contains("[help] Suspect located, preform a traffic stop", s.Send("goto ped " + suspect, "tick 2"));
-                s.EndsCleanly("FlockHit");
+                s.EndsCleanly(name);
             }
         }
 
-        [Fact]
-        public void SuspectThatFleesIsChasedUntilArrested()
+        /// <summary>Shared by FlockHit and VehicleBOLO: a suspect who flees is chased until arrested.</summary>
+        internal static void SuspectWhoFleesIsChased(string name)
         {
             using (var s = new HostSession())
-                s.PursuitEndsTheCallout("FlockHit", 2000, () =>
+                s.PursuitEndsTheCallout(name, 1000, () =>
                 {
-                    s.Accept("FlockHit");
+                    s.Accept(name);
                     return s.Send("tick 90", "goto callout", "tick 3");
                 });
         }
+
+        [Fact]
+        public void HeadshotNoticeThenTheSuspectIsFoundNearby() => HeadshotNoticeThenTheSuspect("FlockHit");
+
+        [Fact]
+        public void SuspectThatFleesIsChasedUntilArrested() => SuspectWhoFleesIsChased("FlockHit");
     }
 
     public class FootchaseTests

@@ -22,6 +22,19 @@ namespace SelraNo.Tests
                 s.NoException();
             }
         }
+
+        [Fact]
+        public void SceneIsFoundAndTheEndKeyClearsIt()
+        {
+            using (var s = new HostSession())
+            {
+                string accept = s.Accept("UnknownTrouble");
+                Assert.Contains("[help] Head to the location and patrol the area to investigate the 911 call.", accept);
+                Assert.NotEmpty(s.World(@"^Ped .* persistent"));
+                Assert.Contains("Patrol the area to find out if anything illegal has occured.", s.Send("goto callout", "tick"));
+                s.EndsCleanly("UnknownTrouble");
+            }
+        }
     }
 
     public class VehicleInCanalTests
@@ -36,6 +49,194 @@ namespace SelraNo.Tests
                 Assert.Contains("[help] Vehicle located. Render aid and assist in cleaning the scene.", s.Send("goto callout", "tick"));
                 s.EndsCleanly("VehicleInCanal");
             }
+        }
+
+        [Fact]
+        public void DriverThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("VehicleInCanal", 1000, () => { s.Accept("VehicleInCanal"); return s.Send("goto callout", "tick 5"); });
+        }
+    }
+
+    public class TrafficControlTests
+    {
+        [Fact]
+        public void TimerRunsOutAndTheCalloutEndsByItself()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("TrafficControl");
+                s.One(@"^Ped .* persistent in #\d+ .*blip #\d+ \w+ route");
+                s.Send("goto callout");
+                s.TickUntil("[help] You can delete the vehicles that get stuck by pressing ~y~Y ~w~while standing near them.", 20);
+                Assert.DoesNotContain("ended", s.Send("tick 500"));
+                string done = s.TickUntil("[callout] TrafficControl ended", 800);
+                Assert.Contains("Traffic control complete, return to patrol.", done);
+                s.Cleared();
+            }
+        }
+
+        [Fact]
+        public void EndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("TrafficControl");
+                s.Send("goto callout", "tick");
+                s.EndsCleanly("TrafficControl");
+            }
+        }
+    }
+
+    public class TrafficStopBackupTests
+    {
+        [Fact]
+        public void OfficerWalksToTheDriverAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("TrafficStopBackup");
+                int officer = s.One(@"^Ped s_m_y_(cop|sheriff)_01 .* in #\d+ .*blip #\d+ LightBlue route");
+                s.One(@"^Ped .* in #\d+ .*blip #\d+ Yellow");
+                string arrival = s.Send("goto ped " + officer, "tick 3");
+                Assert.Contains($"[task] #{officer} leave vehicle", arrival);
+                Assert.Contains($"[task] #{officer} go to", arrival);
+                s.EndsCleanly("TrafficStopBackup");
+            }
+        }
+
+        [Fact]
+        public void DriverThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("TrafficStopBackup", 500, () =>
+                {
+                    s.Accept("TrafficStopBackup");
+                    return s.Send("goto ped " + s.One(@"^Ped s_m_y_(cop|sheriff)_01 .* in #\d+"), "tick 150");
+                });
+        }
+    }
+
+    public class TrailerChaseTests
+    {
+        /// <summary>Shared by TrailerChase and TrailerChaseSmall: the pursuit starts on approach and ends on arrest.</summary>
+        internal static void PursuitOfTheTruck(string name)
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept(name);
+                s.One(@"^Ped .* persistent in #\d+ .*blip #\d+ Yellow route");
+                Assert.Equal(2, s.World(@"^Vehicle .* persistent").Length - 1);
+                s.PursuitEndsTheCallout(name, 1, () => s.Send("goto callout", "tick"));
+                s.Cleared();
+            }
+        }
+
+        /// <summary>The End key dismisses the truck, its trailer and the driver.</summary>
+        internal static void EndKeyClearsTheScene(string name)
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept(name);
+                s.EndsCleanly(name);
+            }
+        }
+
+        [Fact]
+        public void PursuitEndsWhenTheDriverIsArrested() => PursuitOfTheTruck("TrailerChase");
+
+        [Fact]
+        public void EndKeyClearsTheTruckAndTrailer() => EndKeyClearsTheScene("TrailerChase");
+    }
+
+    public class TrailerChaseSmallTests
+    {
+        [Fact]
+        public void PursuitEndsWhenTheDriverIsArrested() => TrailerChaseTests.PursuitOfTheTruck("TrailerChaseSmall");
+
+        [Fact]
+        public void EndKeyClearsTheTruckAndTrailer() => TrailerChaseTests.EndKeyClearsTheScene("TrailerChaseSmall");
+    }
+
+    public class TransitAssistanceTests
+    {
+        [Fact]
+        public void DriverTalksOnTheActionKeyAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                int driver = 0;
+                s.PlayUntil(@"^\[help\] Press ~y~Y~w~ to interact with the subject\.", 200, () =>
+                {
+                    s.Accept("TransitAssistance");
+                    s.One(@"^Vehicle bus .* persistent");
+                    driver = s.One(@"^Ped ig_trafficwarden .*blip #\d+ \w+ route");
+                    return s.Send("goto ped " + driver, "tick");
+                });
+                Assert.Contains("[subtitle]", s.Send("key Y", "tick 3"));
+                s.EndsCleanly("TransitAssistance");
+            }
+        }
+
+        [Fact]
+        public void PassengerThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("TransitAssistance", 1000, () =>
+                {
+                    s.Accept("TransitAssistance");
+                    int driver = s.One(@"^Ped ig_trafficwarden .*blip");
+                    string got = s.Send("goto ped " + driver, "tick");
+                    return got.Contains("to interact") ? got + s.TalkTo(driver) + s.Send("tick 200") : got + s.Send("tick 200");
+                });
+        }
+    }
+
+    public class VehicleBOLOTests
+    {
+        [Fact]
+        public void HeadshotNoticeThenTheSuspectIsFoundNearby() => FlockHitTests.HeadshotNoticeThenTheSuspect("VehicleBOLO");
+
+        [Fact]
+        public void SuspectThatFleesIsChasedUntilArrested() => FlockHitTests.SuspectWhoFleesIsChased("VehicleBOLO");
+    }
+
+    public class VehicleInDitchTests
+    {
+        [Fact]
+        public void VehicleIsFoundAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("VehicleInDitch");
+                s.One(@"^Vehicle .* persistent .*blip #\d+ Yellow route");
+                s.One(@"^Ped .* persistent in #\d+");
+                Assert.Contains("[help] Vehicle located. Render aid and assist in cleaning the scene.", s.Send("goto callout", "tick"));
+                s.EndsCleanly("VehicleInDitch");
+            }
+        }
+    }
+
+    public class VehicleOnTrainTracksTests
+    {
+        [Fact]
+        public void VehicleIsFoundAndTheEndKeyClearsTheScene()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("VehicleOnTrainTracks");
+                s.One(@"^Vehicle .* persistent .*blip #\d+ Yellow route");
+                Assert.Contains("[help] Vehicle located. Clear the vehicle from the train tracks.", s.Send("goto callout", "tick"));
+                s.EndsCleanly("VehicleOnTrainTracks");
+            }
+        }
+
+        [Fact]
+        public void DriverThatFleesIsChasedUntilArrested()
+        {
+            using (var s = new HostSession())
+                s.PursuitEndsTheCallout("VehicleOnTrainTracks", 500, () => { s.Accept("VehicleOnTrainTracks"); return s.Send("goto callout", "tick 5"); });
         }
     }
 }
