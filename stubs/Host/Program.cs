@@ -1,4 +1,4 @@
-// The host example: does what RAGE Plugin Hook, LSPDFR and the player do, no more. It loads SelraNo.dll, creates its
+// The host example, a stand-in for GTA V, RAGE Plugin Hook, LSPDFR and the player: does what they do, no more. It loads SelraNo.dll, creates its
 // Plugin subclass, calls Initialize(), then reads commands from standard input, one a line, until "quit" or the end
 // of input, and calls Finally(). Each line is echoed ("> line"); a line that starts with # is a comment. Run it in a
 // folder that stands for the game folder.

@@ -45,7 +45,6 @@ namespace Rage
         public int MaxHealth { get; set; } = 200;
         public bool IsPersistent { get; set; }
         public bool IsCollisionEnabled { get; set; } = true;
-        public bool IsPositionFrozen { get; set; }
         public dynamic Metadata { get; } = new MetadataBag();
         public virtual bool IsDead => Health <= 0;
         public bool IsAlive => !IsDead;
@@ -72,7 +71,6 @@ namespace Rage
 
         public float DistanceTo(Vector3 p) => Position.DistanceTo(p);
         public float DistanceTo(Entity e) => Position.DistanceTo(e.Position);
-        public float DistanceTo2D(Vector3 p) => Position.DistanceTo2D(p);
 
         /// <summary>An offset in the entity's own frame (X right, Y front, Z up) turned into world space.</summary>
         public Vector3 GetOffsetPosition(Vector3 offset)
@@ -122,13 +120,9 @@ namespace Rage
         public WeaponInventory Inventory { get; }
         public RelationshipGroup RelationshipGroup { get; set; } = new RelationshipGroup("CIVMALE");
         public bool BlockPermanentEvents { get; set; }
-        public bool KeepTasks { get; set; }
-        public int Armor { get; set; }
         public Vehicle CurrentVehicle { get; internal set; }
-        public Vehicle LastVehicle { get; internal set; }
         public int SeatIndex { get; internal set; }
         public bool IsOnFoot => CurrentVehicle == null;
-        public bool IsInAnyVehicle(bool atGetIn) => CurrentVehicle != null;
         public bool IsInVehicle(Vehicle vehicle, bool atGetIn) => vehicle != null && CurrentVehicle == vehicle;
 
         public override Vector3 Position
@@ -145,7 +139,6 @@ namespace Rage
             Ped other = vehicle.GetPedOnSeat(seat);
             if (other != null && other != this) other.LeaveCurrentVehicle();
             CurrentVehicle = vehicle;
-            LastVehicle = vehicle;
             SeatIndex = seat;
         }
 
@@ -168,17 +161,13 @@ namespace Rage
 
         public bool IsSirenOn { get; set; }
         public bool IsSirenSilent { get; set; }
-        public bool IsEngineOn { get; set; } = true;
         public float EngineHealth { get; set; } = 1000f;
         public float FuelTankHealth { get; set; } = 1000f;
         public bool IsExploded { get; private set; }
         public override bool IsDead => base.IsDead || IsExploded;
         public Vehicle Trailer { get; set; }
-        public string LicensePlate { get; set; } = "SELR" + MathHelper.GetRandomInteger(1000, 9999);
 
         public Ped GetPedOnSeat(int seat) => World.Peds.FirstOrDefault(p => p.CurrentVehicle == this && p.SeatIndex == seat);
-        public Ped Driver => GetPedOnSeat(-1);
-        public Ped[] Occupants => World.Peds.Where(p => p.CurrentVehicle == this).ToArray();
 
         public void Deform(Vector3 position, float radius, float amount) => Health = Math.Max(1, Health - (int)(amount * 10));
         public void Explode() { IsExploded = true; Health = 0; EngineHealth = -4000f; }
@@ -204,14 +193,12 @@ namespace Rage
         public Entity Entity { get; }
         public Vector3 Position { get => Entity != null ? Entity.Position : position; set => position = value; }
         public Color Color { get; set; } = Color.White;
-        public Color RouteColor { get; set; } = Color.Yellow;
         public float Alpha { get; set; } = 1f;
         public float Scale { get; set; } = 1f;
-        public string Name { get; set; }
         public bool IsRouteEnabled { get; set; }
         public bool IsDeleted { get; private set; }
 
-        public void EnableRoute(Color color) { RouteColor = color; IsRouteEnabled = true; }
+        public void EnableRoute(Color color) => IsRouteEnabled = true;
         public void DisableRoute() => IsRouteEnabled = false;
         public void Delete() { if (IsDeleted) return; IsDeleted = true; World.Remove(this); }
         public override string ToString() => $"blip #{Number} {Color.Name}{(IsRouteEnabled ? " route" : "")}";

@@ -59,15 +59,12 @@ namespace Rage
         public string Name { get; }
         public static implicit operator RelationshipGroup(string name) => new RelationshipGroup(name);
         public static RelationshipGroup Player => new RelationshipGroup("PLAYER");
-        public static RelationshipGroup Cop => new RelationshipGroup("COP");
 
         public void SetRelationshipWith(RelationshipGroup other, Relationship relationship)
         {
             if (!relations.TryGetValue(Name, out var map)) relations[Name] = map = new Dictionary<string, Relationship>(StringComparer.OrdinalIgnoreCase);
             map[other.Name] = relationship;
         }
-        public Relationship GetRelationshipWith(RelationshipGroup other) =>
-            relations.TryGetValue(Name, out var map) && map.TryGetValue(other.Name, out var r) ? r : Relationship.Neutral;
 
         public override bool Equals(object o) => o is RelationshipGroup g && string.Equals(g.Name, Name, StringComparison.OrdinalIgnoreCase);
         public override int GetHashCode() => Name.ToUpperInvariant().GetHashCode();

@@ -23,7 +23,6 @@ namespace Rage
         public float Length() => (float)Math.Sqrt(X * X + Y * Y + Z * Z);
         public static float Distance(Vector3 a, Vector3 b) => (a - b).Length();
         public float DistanceTo(Vector3 v) => Distance(this, v);
-        public float DistanceTo2D(Vector3 v) => (float)Math.Sqrt((X - v.X) * (X - v.X) + (Y - v.Y) * (Y - v.Y));
 
         /// <summary>A point at the given distance on a random bearing, in the horizontal plane.</summary>
         public Vector3 Around2D(float distance)

@@ -31,11 +31,9 @@ namespace Rage
                 lock (names) return names.TryGetValue(hash, out string n) ? n : "0x" + hash.ToString("X8");
             }
         }
-        public uint Hash => hash;
 
         /// <summary>A name of letters, digits and underscores, or a non-zero hash.</summary>
         public bool IsValid => name == null ? hash != 0 : name.Length > 0 && name.All(c => char.IsLetterOrDigit(c) || c == '_');
-        public bool IsLoaded => IsValid;
         public void LoadAndWait() { }
 
         /// <summary>Width, length and height of a plain car; no model data here.</summary>

@@ -107,8 +107,8 @@ namespace Rage
 
     public sealed class WeaponInventory
     {
+        private readonly System.Collections.Generic.List<string> weapons = new System.Collections.Generic.List<string>();
         internal WeaponInventory(Ped ped) { }
-        public string EquippedWeapon { get; private set; }
-        public void GiveNewWeapon(WeaponAsset weapon, short ammo, bool equipNow) { if (equipNow || EquippedWeapon == null) EquippedWeapon = weapon.Name; }
+        public void GiveNewWeapon(WeaponAsset weapon, short ammo, bool equipNow) => weapons.Add(weapon.Name);
     }
 }
