@@ -174,9 +174,8 @@ namespace SelraNo.Callouts
                 StartUnknownTroubleTask_01();
             }
 
-            // Only the Fleeing state watches the pursuit. Some branches set Fleeing before Pursuit
-            // is created, so the handle this check reads depends on where the scene fiber is at
-            // that moment.
+            // Only the Fleeing state watches the pursuit; each scene sets Fleeing where it makes
+            // the pursuit.
             if (state == EUnknownTroubleState.Fleeing && !Functions.IsPursuitStillRunning(Pursuit))
             {
                 End();
