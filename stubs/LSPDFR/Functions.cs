@@ -45,11 +45,8 @@ namespace LSPD_First_Response.Mod.API
             if (p != null && ped != null && !p.Peds.Contains(ped)) { p.Peds.Add(ped); Simulation.Show("pursuit", $"#{pursuit.Number} suspect #{ped.Number}"); }
         }
 
-        public static void SetPursuitIsActiveForPlayer(LHandle pursuit, bool active)
-        {
-            Pursuit p = Find(pursuit);
-            if (p != null) p.ActiveForPlayer = active;
-        }
+        /// <summary>The player is in every pursuit here: nothing to change.</summary>
+        public static void SetPursuitIsActiveForPlayer(LHandle pursuit, bool active) { }
 
         /// <summary>True while one of its peds exists, is alive and not arrested; false for null.</summary>
         public static bool IsPursuitStillRunning(LHandle pursuit)
@@ -78,8 +75,8 @@ namespace LSPD_First_Response.Mod.API
             }
         }
 
-        public static void SetVehicleOwnerName(Vehicle vehicle, string name) { lock (owners) owners[vehicle] = name; }
-        internal static readonly Dictionary<Vehicle, string> owners = new Dictionary<Vehicle, string>();
+        /// <summary>No vehicle records are kept here: the name is taken and dropped.</summary>
+        public static void SetVehicleOwnerName(Vehicle vehicle, string name) { }
 
         public static void PlayScannerAudioUsingPosition(string audio, Vector3 position) => Simulation.Show("scanner", audio);
 
@@ -91,7 +88,6 @@ namespace LSPD_First_Response.Mod.API
     {
         public readonly LHandle Handle = new LHandle();
         public readonly List<Ped> Peds = new List<Ped>();
-        public bool ActiveForPlayer;
         public bool ForcedEnd;
     }
 

@@ -110,7 +110,7 @@ namespace Rage
         public Ped(Model model, Vector3 position, float heading) : base(model, position, heading)
         {
             Tasks = new TaskInvoker(this);
-            Inventory = new WeaponInventory(this);
+            Inventory = new WeaponInventory();
         }
         public Ped(Vector3 position, float heading) : this(AmbientModels[MathHelper.GetRandomInteger(0, AmbientModels.Length)], position, heading) { }
         public Ped(Vector3 position) : this(position, 0f) { }
@@ -162,7 +162,6 @@ namespace Rage
         public bool IsSirenOn { get; set; }
         public bool IsSirenSilent { get; set; }
         public float EngineHealth { get; set; } = 1000f;
-        public float FuelTankHealth { get; set; } = 1000f;
         public bool IsExploded { get; private set; }
         public override bool IsDead => base.IsDead || IsExploded;
         public Vehicle Trailer { get; set; }
@@ -171,7 +170,7 @@ namespace Rage
 
         public void Deform(Vector3 position, float radius, float amount) => Health = Math.Max(1, Health - (int)(amount * 10));
         public void Explode() { IsExploded = true; Health = 0; EngineHealth = -4000f; }
-        public void PunctureFuelTank() => FuelTankHealth = 0f;
+        public void PunctureFuelTank() { }
     }
 
     public class Object : Entity

@@ -51,23 +51,15 @@ namespace Rage
 
     public enum Relationship { Companion = 0, Respect = 1, Like = 2, Neutral = 3, Dislike = 4, Hate = 5 }
 
+    /// <summary>A relationship group, named; nothing here reads relationships back, so setting one does nothing.</summary>
     public sealed class RelationshipGroup
     {
-        private static readonly Dictionary<string, Dictionary<string, Relationship>> relations = new Dictionary<string, Dictionary<string, Relationship>>(StringComparer.OrdinalIgnoreCase);
-
         public RelationshipGroup(string name) { Name = name; }
         public string Name { get; }
         public static implicit operator RelationshipGroup(string name) => new RelationshipGroup(name);
         public static RelationshipGroup Player => new RelationshipGroup("PLAYER");
 
-        public void SetRelationshipWith(RelationshipGroup other, Relationship relationship)
-        {
-            if (!relations.TryGetValue(Name, out var map)) relations[Name] = map = new Dictionary<string, Relationship>(StringComparer.OrdinalIgnoreCase);
-            map[other.Name] = relationship;
-        }
-
-        public override bool Equals(object o) => o is RelationshipGroup g && string.Equals(g.Name, Name, StringComparison.OrdinalIgnoreCase);
-        public override int GetHashCode() => Name.ToUpperInvariant().GetHashCode();
+        public void SetRelationshipWith(RelationshipGroup other, Relationship relationship) { }
         public override string ToString() => Name;
     }
 

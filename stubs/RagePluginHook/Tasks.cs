@@ -27,8 +27,7 @@ namespace Rage
     public sealed class Task
     {
         private readonly Action complete;
-        internal Task(Ped ped, string name, Action complete) { Ped = ped; Name = name; this.complete = complete; IssuedAt = Simulation.TickCount; }
-        public Ped Ped { get; }
+        internal Task(string name, Action complete) { Name = name; this.complete = complete; IssuedAt = Simulation.TickCount; }
         public string Name { get; }
         internal long IssuedAt { get; }
         internal bool Moves => complete != null;
@@ -58,7 +57,7 @@ namespace Rage
         private Task Give(string name, Action complete = null)
         {
             if (CurrentTask != null && CurrentTask.IsActive) CurrentTask.Status = TaskStatus.Interrupted;
-            CurrentTask = new Task(ped, name, complete);
+            CurrentTask = new Task(name, complete);
             Simulation.Show("task", $"#{ped.Number} {name}");
             return CurrentTask;
         }
@@ -107,8 +106,8 @@ namespace Rage
 
     public sealed class WeaponInventory
     {
-        private readonly System.Collections.Generic.List<string> weapons = new System.Collections.Generic.List<string>();
-        internal WeaponInventory(Ped ped) { }
-        public void GiveNewWeapon(WeaponAsset weapon, short ammo, bool equipNow) => weapons.Add(weapon.Name);
+        internal WeaponInventory() { }
+        /// <summary>Nothing here reads weapons back: the call is taken and does nothing.</summary>
+        public void GiveNewWeapon(WeaponAsset weapon, short ammo, bool equipNow) { }
     }
 }
