@@ -140,13 +140,7 @@ namespace SelraNo.Tests
         public void SubjectsThatFleeAreChasedUntilArrested()
         {
             using (var s = new HostSession())
-                s.PursuitEndsTheCallout("BarFight", 3000, () =>
-                {
-                    s.Accept("BarFight");
-                    int subject = s.One(@"^Ped .*blip #\d+ Yellow route");
-                    string got = s.Send("goto callout", "tick");
-                    return got.Contains("to interact") ? got + s.TalkTo(subject) + s.Send("tick 200") : got + s.Send("tick 200");
-                });
+                s.PursuitEndsTheCallout("BarFight", 3000, () => s.PlayTalkingIfAsked("BarFight", @"^Ped .*blip #\d+ Yellow route"));
         }
     }
 
@@ -223,14 +217,7 @@ namespace SelraNo.Tests
         {
             using (var s = new HostSession())
             {
-                int caller = 0;
-                s.PlayUntil(@"^\[help\] Press ~y~Y~w~ to interact with the ~g~caller~w~\.", 200, () =>
-                {
-                    s.Accept("Domestic");
-                    caller = s.One(@"^Ped .*blip #\d+ Green");
-                    return s.Send("goto ped " + caller, "tick");
-                });
-                Assert.Contains("[subtitle]", s.Send("key Y", "tick 3"));
+                s.TalkWhenTheSubjectWaits("Domestic", @"^Ped .*blip #\d+ Green", "[help] Press ~y~Y~w~ to interact with the ~g~caller~w~.");
                 s.EndsCleanly("Domestic");
             }
         }
@@ -257,13 +244,6 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("EscapedFugitives");
-                s.EndsCleanly("EscapedFugitives");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("EscapedFugitives");
     }
 }

@@ -19,14 +19,7 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("Escort");
-                s.EndsCleanly("Escort");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("Escort");
     }
 
     public class Escort2Tests
@@ -151,14 +144,7 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("Footchase");
-                s.EndsCleanly("Footchase");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("Footchase");
     }
 
     public class GunStoreRobberyTests
@@ -186,15 +172,7 @@ namespace SelraNo.Tests
     public class HighSpeedChaseTests
     {
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("HighSpeedChase");
-                s.Send("goto callout", "tick");
-                s.EndsCleanly("HighSpeedChase");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("HighSpeedChase", "goto callout", "tick");
     }
 
     public class MutualAidChaseTests

@@ -165,15 +165,52 @@ namespace SelraNo.Tests
             return ped;
         }
 
+        /// <summary>
+        /// Replays the callout until the subject (the single ped matching the pattern) waits to be spoken to (its help
+        /// line shows); then the action key starts the talk (a subtitle line). Returns the subject's number.
+        /// </summary>
+        public int TalkWhenTheSubjectWaits(string name, string pedPattern, string help = "[help] Press ~y~Y~w~ to interact with the subject.")
+        {
+            int subject = 0;
+            PlayUntil("^" + Regex.Escape(help), 200, () =>
+            {
+                Accept(name);
+                subject = One(pedPattern);
+                return Send("goto ped " + subject, "tick");
+            });
+            Assert.Contains("[subtitle]", Send("key Y", "tick 3"));
+            return subject;
+        }
+
+        /// <summary>
+        /// One play: accepts the callout, goes to the subject (the single ped matching the pattern), talks to it when it
+        /// waits to be spoken to, then lets the scene run on. Returns all printed.
+        /// </summary>
+        public string PlayTalkingIfAsked(string name, string pedPattern)
+        {
+            Accept(name);
+            int subject = One(pedPattern);
+            string got = Send("goto ped " + subject, "tick");
+            return got.Contains("to interact") ? got + TalkTo(subject) + Send("tick 200") : got + Send("tick 200");
+        }
+
+        /// <summary>A fresh session: accepts the callout, sends the commands, then the End key clears the scene.</summary>
+        public static void EndKeyClearsTheScene(string name, params string[] commands)
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept(name);
+                if (commands.Length > 0) s.Send(commands);
+                s.EndsCleanly(name);
+            }
+        }
+
         /// <summary>Standing by the ped, presses the action key and ticks until the talk ends with the text.</summary>
         public string TalkTo(int ped, string end = "[help] This subject has nothing else to say.")
         {
             string got = Send("goto ped " + ped, "key Y", "tick");
             return got.Contains(end) ? got : got + TickUntil(end);
         }
-
-        /// <summary>Entities of the scene: all but the player (#1) and the patrol car (#2).</summary>
-        public int[] Scene() => World("").Where(n => n > 2).ToArray();
 
         /// <summary>
         /// Presses the End key: the callout ends, none of the scene's entities stays persistent and no blip is left.

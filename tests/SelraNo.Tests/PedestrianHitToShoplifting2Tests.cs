@@ -197,15 +197,8 @@ namespace SelraNo.Tests
         {
             using (var s = new HostSession())
             {
-                int guard = 0;
                 // calloutType 2 has the subjects wait to be spoken to.
-                s.PlayUntil(@"^\[help\] Press ~y~Y~w~ to interact with the subject\.", 200, () =>
-                {
-                    s.Accept("SecurityAssistance");
-                    guard = s.One(@"^Ped .*blip #\d+ \w+ route");
-                    return s.Send("goto ped " + guard, "tick");
-                });
-                Assert.Contains("[subtitle]", s.Send("key Y", "tick 3"));
+                s.TalkWhenTheSubjectWaits("SecurityAssistance", @"^Ped .*blip #\d+ \w+ route");
                 s.EndsCleanly("SecurityAssistance");
             }
         }
@@ -233,15 +226,7 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("ShootingChase");
-                s.Send("goto callout", "tick 90");
-                s.EndsCleanly("ShootingChase");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("ShootingChase", "goto callout", "tick 90");
     }
 
     public class ShopliftingTests
@@ -251,14 +236,7 @@ namespace SelraNo.Tests
         {
             using (var s = new HostSession())
             {
-                int clerk = 0;
-                s.PlayUntil(@"^\[help\] Press ~y~Y~w~ to interact with the subject\.", 200, () =>
-                {
-                    s.Accept("Shoplifting");
-                    clerk = s.One(@"^Ped .*blip #\d+ \w+ route");
-                    return s.Send("goto ped " + clerk, "tick");
-                });
-                Assert.Contains("[subtitle]", s.Send("key Y", "tick 3"));
+                s.TalkWhenTheSubjectWaits("Shoplifting", @"^Ped .*blip #\d+ \w+ route");
                 s.EndsCleanly("Shoplifting");
             }
         }
@@ -267,13 +245,7 @@ namespace SelraNo.Tests
         public void ShoplifterThatFleesIsChasedUntilArrested()
         {
             using (var s = new HostSession())
-                s.PursuitEndsTheCallout("Shoplifting", 1000, () =>
-                {
-                    s.Accept("Shoplifting");
-                    int clerk = s.One(@"^Ped .*blip #\d+ \w+ route");
-                    string got = s.Send("goto ped " + clerk, "tick");
-                    return got.Contains("to interact") ? got + s.TalkTo(clerk) + s.Send("tick 200") : got + s.Send("tick 200");
-                });
+                s.PursuitEndsTheCallout("Shoplifting", 1000, () => s.PlayTalkingIfAsked("Shoplifting", @"^Ped .*blip #\d+ \w+ route"));
         }
     }
 

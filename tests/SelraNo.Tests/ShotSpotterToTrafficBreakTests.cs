@@ -151,14 +151,7 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("StolenMoneyTruck");
-                s.EndsCleanly("StolenMoneyTruck");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("StolenMoneyTruck");
     }
 
     public class StreetFightTests
@@ -238,13 +231,6 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("TrafficBreak");
-                s.EndsCleanly("TrafficBreak");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("TrafficBreak");
     }
 }

@@ -78,15 +78,7 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("TrafficControl");
-                s.Send("goto callout", "tick");
-                s.EndsCleanly("TrafficControl");
-            }
-        }
+        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("TrafficControl", "goto callout", "tick");
     }
 
     public class TrafficStopBackupTests
@@ -133,21 +125,11 @@ namespace SelraNo.Tests
             }
         }
 
-        /// <summary>The End key dismisses the truck, its trailer and the driver.</summary>
-        internal static void EndKeyClearsTheScene(string name)
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept(name);
-                s.EndsCleanly(name);
-            }
-        }
-
         [Fact]
         public void PursuitEndsWhenTheDriverIsArrested() => PursuitOfTheTruck("TrailerChase");
 
         [Fact]
-        public void EndKeyClearsTheTruckAndTrailer() => EndKeyClearsTheScene("TrailerChase");
+        public void EndKeyClearsTheTruckAndTrailer() => HostSession.EndKeyClearsTheScene("TrailerChase");
     }
 
     public class TrailerChaseSmallTests
@@ -156,7 +138,7 @@ namespace SelraNo.Tests
         public void PursuitEndsWhenTheDriverIsArrested() => TrailerChaseTests.PursuitOfTheTruck("TrailerChaseSmall");
 
         [Fact]
-        public void EndKeyClearsTheTruckAndTrailer() => TrailerChaseTests.EndKeyClearsTheScene("TrailerChaseSmall");
+        public void EndKeyClearsTheTruckAndTrailer() => HostSession.EndKeyClearsTheScene("TrailerChaseSmall");
     }
 
     public class TransitAssistanceTests
@@ -166,15 +148,8 @@ namespace SelraNo.Tests
         {
             using (var s = new HostSession())
             {
-                int driver = 0;
-                s.PlayUntil(@"^\[help\] Press ~y~Y~w~ to interact with the subject\.", 200, () =>
-                {
-                    s.Accept("TransitAssistance");
-                    s.One(@"^Vehicle bus .* persistent");
-                    driver = s.One(@"^Ped ig_trafficwarden .*blip #\d+ \w+ route");
-                    return s.Send("goto ped " + driver, "tick");
-                });
-                Assert.Contains("[subtitle]", s.Send("key Y", "tick 3"));
+                s.TalkWhenTheSubjectWaits("TransitAssistance", @"^Ped ig_trafficwarden .*blip #\d+ \w+ route");
+                s.One(@"^Vehicle bus .* persistent");
                 s.EndsCleanly("TransitAssistance");
             }
         }
@@ -183,13 +158,7 @@ namespace SelraNo.Tests
         public void PassengerThatFleesIsChasedUntilArrested()
         {
             using (var s = new HostSession())
-                s.PursuitEndsTheCallout("TransitAssistance", 1000, () =>
-                {
-                    s.Accept("TransitAssistance");
-                    int driver = s.One(@"^Ped ig_trafficwarden .*blip");
-                    string got = s.Send("goto ped " + driver, "tick");
-                    return got.Contains("to interact") ? got + s.TalkTo(driver) + s.Send("tick 200") : got + s.Send("tick 200");
-                });
+                s.PursuitEndsTheCallout("TransitAssistance", 1000, () => s.PlayTalkingIfAsked("TransitAssistance", @"^Ped ig_trafficwarden .*blip"));
         }
     }
 
