@@ -43,17 +43,20 @@ namespace SelraNo.Tests
 
     public class ShotSpotterTests
     {
-        [Fact]
-        public void SuspectsAreSearchedForAndTheEndKeyClearsTheScene()
+        /// <summary>Shared by ShotSpotter and StreetFight, one scene: the suspects are searched for, then the End key clears it.</summary>
+        internal static void SuspectsAreSearchedFor(string name)
         {
             using (var s = new HostSession())
             {
-                s.Accept("ShotSpotter");
+                s.Accept(name);
                 Assert.NotEmpty(s.World(@"^Ped .* persistent"));
                 Assert.Contains("[help] Search for the suspects.", s.Send("goto callout", "tick"));
-                s.EndsCleanly("ShotSpotter");
+                s.EndsCleanly(name);
             }
         }
+
+        [Fact]
+        public void SuspectsAreSearchedForAndTheEndKeyClearsTheScene() => SuspectsAreSearchedFor("ShotSpotter");
     }
 
     public class SilentAlarmTests
@@ -157,16 +160,7 @@ namespace SelraNo.Tests
     public class StreetFightTests
     {
         [Fact]
-        public void SuspectsAreSearchedForAndTheEndKeyClearsTheScene()
-        {
-            using (var s = new HostSession())
-            {
-                s.Accept("StreetFight");
-                Assert.NotEmpty(s.World(@"^Ped .* persistent"));
-                Assert.Contains("[help] Search for the suspects.", s.Send("goto callout", "tick"));
-                s.EndsCleanly("StreetFight");
-            }
-        }
+        public void SuspectsAreSearchedForAndTheEndKeyClearsTheScene() => ShotSpotterTests.SuspectsAreSearchedFor("StreetFight");
     }
 
     public class TestingTests
