@@ -65,15 +65,10 @@ namespace Host
                     Simulation.RunInFiber(() => LSPDFRHost.SetOnDuty(on), "duty");
                     break;
                 case "callouts":
-                    foreach (Type t in LSPDFRHost.RegisteredCallouts)
-                    {
-                        var info = (CalloutInfoAttribute)Attribute.GetCustomAttribute(t, typeof(CalloutInfoAttribute));
-                        Simulation.Show("callouts", $"{info?.Name ?? t.Name} {info?.CalloutProbability}");
-                    }
+                    foreach (Type t in LSPDFRHost.RegisteredCallouts) Simulation.Show("callouts", $"{Info(t)?.Name ?? t.Name} {Info(t)?.CalloutProbability}");
                     break;
                 case "start":
-                    Type type = LSPDFRHost.RegisteredCallouts.FirstOrDefault(t =>
-                        string.Equals(((CalloutInfoAttribute)Attribute.GetCustomAttribute(t, typeof(CalloutInfoAttribute)))?.Name, w[1], StringComparison.OrdinalIgnoreCase));
+                    Type type = LSPDFRHost.RegisteredCallouts.FirstOrDefault(t => string.Equals(Info(t)?.Name, w[1], StringComparison.OrdinalIgnoreCase));
                     if (type == null) { Simulation.Show("host", "no registered callout " + w[1]); break; }
                     LSPDFRHost.StartCallout(type);
                     break;
@@ -115,6 +110,9 @@ namespace Host
                     break;
             }
         }
+
+        private static CalloutInfoAttribute Info(Type callout) =>
+            (CalloutInfoAttribute)Attribute.GetCustomAttribute(callout, typeof(CalloutInfoAttribute));
 
         private static string Describe(Entity e, Ped player)
         {
