@@ -316,6 +316,8 @@ namespace SelraNo.Callouts
                 NativeFunction.Natives.SetVehicleEngineOn(Vehicle_02, true, true, true);
                 NativeFunction.Natives.SetVehicleEngineOn(Vehicle_02, 1000);
 
+                suspectDoorWindow = Vehicle_02.GetOffsetPositionRight(-1.5f);
+
                 // No model is given, so a random ped is spawned as the driver of the disabled car.
                 Person_01 = new Ped(Vehicle_01.GetOffsetPositionRight(- 1.5f), 0f);
                 Person_01.IsPersistent = true;
@@ -492,6 +494,8 @@ namespace SelraNo.Callouts
             // Base End runs first, then each entity is tested with Exists() so entities that were
             // already removed are skipped instead of failing.
             base.End();
+            // Stops the countdown, so it shows nothing and does not end the callout again.
+            calloutEnded = true;
 
             if (Person_01.Exists())
             {
@@ -539,8 +543,7 @@ namespace SelraNo.Callouts
                 {
                     Vehicle_01.IsSirenOn = true;
                     Vehicle_01.IsSirenSilent = true;
-                    // Types 0 and 3 walk to suspectDoorWindow, which is set only for types 1 and
-                    // 0; type 3 therefore walks toward the default zero vector.
+                    // Types 0, 1 and 3 walk to suspectDoorWindow, beside Vehicle_02.
                     Person_01.Tasks.LeaveVehicle(Vehicle_01, LeaveVehicleFlags.None).WaitForCompletion();
                     Person_01.Tasks.FollowNavigationMeshToPosition(suspectDoorWindow, vehicleHeading, 0.3f, 2f, -1).WaitForCompletion();
                     Person_01.Face(Person_02);
@@ -632,6 +635,8 @@ namespace SelraNo.Callouts
             });
         }
 
+        private bool calloutEnded;
+
         void ProcessTimerBar()
         {
             while (true)
@@ -639,7 +644,7 @@ namespace SelraNo.Callouts
                 // Yield before anything else so this endless loop gives control back every tick;
                 // while controlProgress is 0 it only idles until the crew reaches the scene.
                 GameFiber.Yield();
-                if (controlProgress == 1)
+                if (controlProgress == 1 && !calloutEnded)
                 {
                     // The bar starts at 1 and drops by 0.01 about once per second, so the job runs
                     // for roughly 99 seconds before the else branch fires; the 0.01 floor avoids

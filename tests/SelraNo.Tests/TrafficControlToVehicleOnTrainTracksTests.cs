@@ -78,7 +78,33 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene() => HostSession.EndKeyClearsTheScene("TrafficControl", "goto callout", "tick");
+        public void TowTruckDriverWalksToTheFlatbed()
+        {
+            using (var s = new HostSession())
+            {
+                s.PlayUntil(@"Vehicle flatbed .*persistent", 200, () => { s.Accept("TrafficControl"); return s.Send("world"); });
+                int driver = s.One(@"^Ped s_m_y_construct_01 .* in #\d+");
+                int flatbed = s.One(@"^Vehicle flatbed");
+                Assert.Contains($"[task] #{driver} go to", s.Send("goto callout", "tick 5"));
+                s.Send("goto vehicle " + flatbed);
+                Assert.Contains(driver, s.World(@"^Ped .*\([0-4]\.\d m\)"));
+            }
+        }
+
+        [Fact]
+        public void EndKeyDuringTheCountdownClearsTheSceneAndNothingFollows()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("TrafficControl");
+                s.Send("goto callout");
+                s.TickUntil("[help] You can delete the vehicles that get stuck", 20);
+                s.EndsCleanly("TrafficControl");
+                string after = s.Send("tick 1100");
+                Assert.DoesNotContain("Traffic control complete", after);
+                Assert.DoesNotContain("[help] Callout ended.", after);
+            }
+        }
     }
 
     public class TrafficStopBackupTests
