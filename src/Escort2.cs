@@ -296,6 +296,9 @@ namespace SelraNo.Callouts
         public override void End()
         {
             base.End();
+            // Ending before FinishTask's wait is over (the guard died, or the End key) is no
+            // delivery: FinishTask checks this state before it reports success.
+            state = EEscort2State.Failed;
             if (Person_01.Exists())
             {
                 Person_01.Dismiss();
@@ -415,6 +418,7 @@ namespace SelraNo.Callouts
                 // The player protects the transport for 15 seconds before the callout ends as a
                 // success.
                 GameFiber.Sleep(15000);
+                if (state != EEscort2State.Arrived) return;
                 Game.DisplayNotification("WEB_LOSSANTOSPOLICEDEPT", "WEB_LOSSANTOSPOLICEDEPT", "Dispatch", "~y~Update~w~", "Evidence successfully delivered. Return to patrol.");
                 End();
             });

@@ -104,7 +104,7 @@ namespace SelraNo.Callouts
             if (state == EObjectInRoadwayState.EnRoute && Game.LocalPlayer.Character.DistanceTo(RoadObject) <= 5f)
             {
                 state = EObjectInRoadwayState.OnScene;
-                Game.DisplayHelp($"Press ~y~Y ~w~to pickup the object and move it off the road.");
+                Game.DisplayHelp($"Press ~y~{Settings.ActionKey.ToString()} ~w~to pickup the object and move it off the road.");
             }
 
             if (Game.IsKeyDown(Settings.EndCall))

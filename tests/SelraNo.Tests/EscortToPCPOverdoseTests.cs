@@ -46,15 +46,19 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void CalloutFailsWhenTheEscortedDriverDies()
+        public void CalloutFailsWhenTheEscortedDriverDiesAndShowsNoSuccessAfterwards()
         {
             using (var s = new HostSession())
             {
                 int driver = StartEscort(s);
+                Assert.Contains("Stay nearby and protect the transport vehicle for a moment.", s.Send("goto ped " + driver, "tick 6"));
                 string failed = s.Send("kill " + driver, "tick");
                 Assert.Contains("The evidence was stolen, you have failed.", failed);
                 Assert.Contains("[callout] Escort2 ended", failed);
                 s.Cleared();
+                string after = s.Send("tick 200");
+                Assert.DoesNotContain("Evidence successfully delivered.", after);
+                Assert.DoesNotContain("[help] Callout ended.", after);
             }
         }
 
@@ -199,16 +203,16 @@ namespace SelraNo.Tests
     public class ObjectInRoadTests
     {
         [Fact]
-        public void ObjectIsPickedUpAndSetDownOnTheActionKey()
+        public void ObjectIsPickedUpAndSetDownOnTheActionKeyThatThePromptsName()
         {
-            using (var s = new HostSession())
+            using (var s = new HostSession("[Keys]\nActionKey = E\n"))
             {
                 s.Accept("ObjectInRoad");
                 int item = s.One(@"^Object .* blip #\d+ \w+ route");
-                Assert.Contains("[help] Press ~y~Y ~w~to pickup the object and move it off the road.", s.Send("goto callout", "leave", "goto vehicle " + item, "tick"));
-                Assert.Contains("[help] Press ~y~Y ~w~to set the object on the ground.", s.Send("key Y", "tick"));
+                Assert.Contains("[help] Press ~y~E ~w~to pickup the object and move it off the road.", s.Send("goto callout", "leave", "goto vehicle " + item, "tick"));
+                Assert.Contains("[help] Press ~y~E ~w~to set the object on the ground.", s.Send("key E", "tick"));
                 s.Send("goto 0 0 29");
-                Assert.Contains("[help] Press ~y~Y ~w~to pick up the object.", s.Send("key Y", "tick"));
+                Assert.Contains("[help] Press ~y~E ~w~to pick up the object.", s.Send("key E", "tick"));
                 Assert.Contains(item, s.World(@"at 0\.\d 0\.\d 29\.0"));
                 s.EndsCleanly("ObjectInRoad");
             }
