@@ -206,8 +206,9 @@ namespace SelraNo.Callouts
         private EShopliftingState state;
 
         /// <summary>
-        /// These are 0 until the matching ped has been spoken to, then 1. They stop a second key
-        /// press from replaying that dialogue. Together they decide when both talks are done.
+        /// These are 0 until the matching ped has been spoken to, then 1, and 2 once that talk has
+        /// ended. They stop a second key press from replaying that dialogue. Together they decide
+        /// when both talks are done.
         /// </summary>
         private int Person_01_SpokenTo = 0;
         private int Person_02_SpokenTo = 0;
@@ -771,7 +772,8 @@ namespace SelraNo.Callouts
 
                 // Once both talks are done, the state moves to Investigating. Process then starts
                 // RandomEvent_01 on its next tick.
-                if (Person_01_SpokenTo == 1 && Person_02_SpokenTo == 1)
+                this.Person_01_SpokenTo = 2;
+                if (Person_01_SpokenTo == 2 && Person_02_SpokenTo == 2)
                 {
                     this.state = EShopliftingState.Investigating;
                     Game.DisplayHelp($"Based on the information gathered, decide whether you have enough probable cause to search suspects, collect ID's, or make any arrests.");
@@ -916,9 +918,10 @@ namespace SelraNo.Callouts
                     Game.DisplayHelp("This subject has nothing else to say.");
                 }
 
-                // Whichever talk finishes second moves the state to Investigating. The check runs
-                // after this ped's flag was set at the start of the fiber.
-                if (Person_01_SpokenTo == 1 && Person_02_SpokenTo == 1)
+                // Whichever talk finishes second moves the state to Investigating: only then are
+                // both flags at 2.
+                this.Person_02_SpokenTo = 2;
+                if (Person_01_SpokenTo == 2 && Person_02_SpokenTo == 2)
                 {
                     this.state = EShopliftingState.Investigating;
                     Game.DisplayHelp($"Based on the information gathered, decide whether you have enough probable cause to search suspects, collect ID's, or make any arrests.");

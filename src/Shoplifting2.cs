@@ -384,11 +384,11 @@ namespace SelraNo.Callouts
 
             // Talking needs the key held and the player within 1.0 of the ped, so pressing it from
             // farther away does nothing.
-            if (Game.IsKeyDown(Settings.ActionKey) && state == EShoplifting2State.Arrived && Game.LocalPlayer.Character.DistanceTo(Person_01) <= 1.0f)
+            if (Game.IsKeyDown(Settings.ActionKey) && state == EShoplifting2State.Arrived && Game.LocalPlayer.Character.DistanceTo(Person_01) <= 1.0f && Person_01_SpokenTo == 0)
             {
                 TalkToPerson_01();
             }
-            if (Game.IsKeyDown(Settings.ActionKey) && state == EShoplifting2State.Investigating && Game.LocalPlayer.Character.DistanceTo(Person_02) <= 1.0f)
+            if (Game.IsKeyDown(Settings.ActionKey) && state == EShoplifting2State.Investigating && Game.LocalPlayer.Character.DistanceTo(Person_02) <= 1.0f && Person_02_SpokenTo == 0)
             {
                 TalkToPerson_02();
             }
@@ -447,8 +447,8 @@ namespace SelraNo.Callouts
         {
             GameFiber.StartNew(delegate
             {
-                // The flag is set at the start; the state change to Investigating further down
-                // reads it.
+                // The flag is set at the start, so a second key press starts no second talk; the
+                // state change to Investigating further down reads it too.
                 Person_01_SpokenTo = 1;
                 Person_01.Tasks.ClearImmediately();
                 NativeFunction.Natives.TASK_START_SCENARIO_IN_PLACE(Person_01, "WORLD_HUMAN_STAND_IMPATIENT", 0, true); 

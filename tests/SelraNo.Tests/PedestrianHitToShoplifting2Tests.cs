@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SelraNo.Tests
@@ -232,11 +233,16 @@ namespace SelraNo.Tests
     public class ShopliftingTests
     {
         [Fact]
-        public void ClerkTalksOnTheActionKeyAndTheEndKeyClearsTheScene()
+        public void BothTalkOnTheActionKeyThenOneDecisionAndTheEndKeyClearsTheScene()
         {
             using (var s = new HostSession())
             {
-                s.TalkWhenTheSubjectWaits("Shoplifting", @"^Ped .*blip #\d+ \w+ route");
+                int guard = s.TalkWhenTheSubjectWaits("Shoplifting", @"^Ped .*blip #\d+ \w+ route");
+                int suspect = s.World(@"^Ped (?!.* dismissed).* persistent").First(n => n > 2 && n != guard);
+                s.TickUntil("[help] Based on the information gathered");
+                s.Send("tick 100");
+                Assert.Single(Regex.Matches(s.Output, Regex.Escape("[help] Based on the information gathered")));
+                Assert.Single(Regex.Matches(s.Output, Regex.Escape($"[task] #{suspect} clear")));
                 s.EndsCleanly("Shoplifting");
             }
         }
@@ -256,8 +262,16 @@ namespace SelraNo.Tests
         {
             using (var s = new HostSession())
             {
-                s.Accept("Shoplifting2");
-                s.TalkStarts(@"^Ped .*blip #\d+ \w+ route");
+                // A talk that is still going when the action key is pressed again.
+                string talk = s.PlayUntil(@"\A(?![\s\S]*nothing else to say)", 50, () =>
+                {
+                    s.Accept("Shoplifting2");
+                    s.Send("goto ped " + s.One(@"^Ped .*blip #\d+ \w+ route"), "tick");
+                    return s.Send("key Y", "tick 3");
+                });
+                Assert.Contains("[subtitle]", talk);
+                string rest = s.Send("key Y", "tick 160");
+                Assert.Single(Regex.Matches(rest, Regex.Escape("[help] The subject has nothing else to say. Search for the suspect")));
                 s.EndsCleanly("Shoplifting2");
             }
         }
