@@ -120,7 +120,7 @@ namespace LSPD_First_Response.Mod.API
         /// <summary>As LSPDFR's StartCallout: create the callout, OnBeforeCalloutDisplayed, then accept it (in a fiber).</summary>
         public static void StartCallout(Type type)
         {
-            Current?.End();
+            if (Current != null && !Current.HasEnded) Current.End();
             var callout = (Callout)Activator.CreateInstance(type);
             Current = callout;
             accepted = false;
