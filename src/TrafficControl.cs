@@ -659,10 +659,6 @@ namespace SelraNo.Callouts
                     else
                     {
                         Game.DisplayNotification("WEB_LOSSANTOSPOLICEDEPT", "WEB_LOSSANTOSPOLICEDEPT", "Dispatch", "~y~Update~w~", "Traffic control complete, return to patrol.");
-                        // Reset to 0 before End() so that this loop, which keeps running after
-                        // End(), does not repeat the notification and call End() again on the next
-                        // pass.
-                        controlProgress = 0;
                         End();
                     }
                 }
