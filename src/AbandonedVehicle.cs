@@ -609,8 +609,9 @@ namespace SelraNo.Callouts
                         .WaitForCompletion();
 
                         Person_01.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
-                        // The driver is armed and then tasked to chase the player, mounted on the
-                        // ground vehicle task.
+                        // The driver is armed, gets back into the driver's seat and then chases the
+                        // player, mounted on the ground vehicle task.
+                        Person_01.Tasks.EnterVehicle(Vehicle_01, -1).WaitForCompletion();
                         Person_01.Tasks.ChaseWithGroundVehicle(Game.LocalPlayer.Character);
                     }
                     else
