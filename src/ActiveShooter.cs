@@ -25,6 +25,7 @@ namespace SelraNo.Callouts
         private int calloutType = 0;
         private float distancePicked = float.MaxValue;
         private int nearestRegion = 0;
+        private bool calloutEnded = false;
         /// <summary>
         /// This returns a weapon name chosen with equal odds from the list below. The name is
         /// passed straight to GiveNewWeapon.
@@ -268,6 +269,7 @@ namespace SelraNo.Callouts
         {
             // Calling base.End first lets the callout framework finish the call. The suspects are
             // then dismissed rather than deleted, so the game cleans them up later.
+            calloutEnded = true;
             base.End();
 
             // Dismiss Perps
@@ -454,6 +456,7 @@ namespace SelraNo.Callouts
                         // keeps running meanwhile, so the end key can still end the call during
                         // this wait.
                         GameFiber.Sleep(8000);
+                        if (calloutEnded) return;
 
                         // Random Generator Again To Determine If A Battle Will Occur To Cause Aggresion
                         int defCheck = new Random().Next(1, 3);
