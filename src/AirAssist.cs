@@ -35,8 +35,8 @@ namespace SelraNo.Callouts
 
         private int calloutType;
         /// <summary>
-        /// This is shared by the static pickers. The callout code itself draws its rolls from fresh
-        /// Random instances.
+        /// This is shared by the static pickers and the follow-up outcome rolls. The callout code
+        /// draws its other rolls from fresh Random instances.
         /// </summary>
         private static Random _random = new Random();
 
@@ -406,7 +406,7 @@ namespace SelraNo.Callouts
                 {
                     // Next(1, 3) yields 1 or 2, an even split between staying put and starting a
                     // pursuit.
-                    var success = new Random().Next(1, 3);
+                    var success = _random.Next(1, 3);
                     if(success == 1)
                     {
                         // Do nothing
@@ -468,7 +468,7 @@ namespace SelraNo.Callouts
                 {
                     // Next(1, 4) yields 1 to 3, so a pursuit starts 1 time in 3. Overall that is
                     // 14/19 × 1/3, about 25% of assault calls.
-                    var success = new Random().Next(1, 4);
+                    var success = _random.Next(1, 4);
                     if (success == 1)
                     {
                         Cop_01.Dismiss();
@@ -530,7 +530,7 @@ namespace SelraNo.Callouts
                 {
                     // Next(1, 6) yields 1 to 5. There is a 1 in 5 chance of a pursuit, a 1 in 5
                     // chance of a fast drive-off, and otherwise nothing happens.
-                    var success = new Random().Next(1, 6);
+                    var success = _random.Next(1, 6);
                     if (success == 1)
                     {
                         Cop_01.Dismiss();
