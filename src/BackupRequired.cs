@@ -21,6 +21,7 @@ namespace SelraNo.Callouts
         private Ped Person_01, Person_02;
         private Vehicle Vehicle_01;
         private LHandle Pursuit;
+        private GameFiber sceneFiber_02;
         private Vector3 SpawnPoint;
         private Blip tempBlip_01, tempBlip_02;
         private Vector3 location;
@@ -658,6 +659,11 @@ namespace SelraNo.Callouts
             // the car may already be gone.
             base.End();
 
+            if (sceneFiber_02 != null && sceneFiber_02.IsAlive)
+            {
+                sceneFiber_02.Abort();
+            }
+
             if (Person_01.Exists())
             {
                 // Dismiss hands the peds and car back to the game so they can be cleaned up
@@ -803,7 +809,7 @@ namespace SelraNo.Callouts
         /// </summary>
         public void StartPatrolRequest_02()
         {
-            GameFiber.StartNew(delegate ()
+            sceneFiber_02 = GameFiber.StartNew(delegate ()
             {
 
                 // Next(1, 20) yields 1 to 19. Cases 1 to 9 each have a 1 in 19 chance, and the

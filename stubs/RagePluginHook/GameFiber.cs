@@ -19,6 +19,7 @@ namespace Rage
         private readonly Thread thread;
         private readonly ThreadStart body;
         private bool started;
+        private bool aborted;
         private uint wakeAt;
         private int lastPass;
 
@@ -50,17 +51,28 @@ namespace Rage
         /// <summary>Pauses the calling fiber until the next tick.</summary>
         public static void Yield() => Sleep(0);
 
+        /// <summary>Stops the fiber: it runs none of its code again. Called by another fiber, as here.</summary>
+        public void Abort()
+        {
+            aborted = true;
+            wakeAt = Game.GameTime;
+        }
+
         private void Pause()
         {
             schedulerTurn.Release();
             turn.Wait();
+            if (aborted) throw new FiberAbortedException();
         }
+
+        private sealed class FiberAbortedException : Exception { }
 
         private void Run()
         {
             turn.Wait();
             current = this;
-            try { body(); }
+            try { if (!aborted) body(); }
+            catch (FiberAbortedException) { }
             catch (ThreadAbortException) { /* the process is ending while the fiber waits */ }
             catch (Exception e) { Simulation.Show("exception", e.ToString()); }
             finally
