@@ -446,7 +446,7 @@ namespace SelraNo.Callouts
             // The player must be on foot within 3 units of a point 3 units behind the car, that
             // is, a negative front offset. playerVehicle is assigned only while Investigating,
             // which this state check requires first.
-            if (Game.IsKeyDown(Settings.ActionKey) && state == EDepartmentOperationState.Investigating && Game.LocalPlayer.Character.IsOnFoot && Game.LocalPlayer.Character.DistanceTo(playerVehicle.GetOffsetPositionFront(-3)) <= 3)
+            if (Game.IsKeyDown(Settings.ActionKey) && state == EDepartmentOperationState.Investigating && Game.LocalPlayer.Character.IsOnFoot && playerVehicle.Exists() && Game.LocalPlayer.Character.DistanceTo(playerVehicle.GetOffsetPositionFront(-3)) <= 3)
             {
                 
                 SpawnMissionVehicle();
@@ -556,11 +556,14 @@ namespace SelraNo.Callouts
                     Game.DisplayNotification("WEB_LOSSANTOSPOLICEDEPT", "WEB_LOSSANTOSPOLICEDEPT", "Dispatch", "~y~Department Operation~w~", "Ticket or arrest anyone with a open container.");
                 }
                 
-                // This takes whatever vehicle the player is in on arrival, which is used as the
-                // anchor for spawning. Making it persistent keeps the car from despawning while
-                // the player is away on the bike.
-                playerVehicle = Game.LocalPlayer.Character.CurrentVehicle;
-                playerVehicle.IsPersistent = true;
+                // This takes whatever vehicle the player is in on arrival, or the one last used,
+                // which is used as the anchor for spawning. Making it persistent keeps the car
+                // from despawning while the player is away on the bike.
+                playerVehicle = Game.LocalPlayer.Character.CurrentVehicle ?? Game.LocalPlayer.Character.LastVehicle;
+                if (playerVehicle.Exists())
+                {
+                    playerVehicle.IsPersistent = true;
+                }
                 Game.DisplayHelp("Press ~y~" + Settings.ActionKey.ToString() + " ~w~at the back of your vehicle to spawn a police bike / atv. Press ~y~" + Settings.EndCall.ToString() + "~w~ to END the callout. Using Stop The Ped may be required for this callout.");
 
                 // The route blip is no longer needed once the player is on scene.

@@ -121,6 +121,8 @@ namespace Rage
         public RelationshipGroup RelationshipGroup { get; set; } = new RelationshipGroup("CIVMALE");
         public bool BlockPermanentEvents { get; set; }
         public Vehicle CurrentVehicle { get; internal set; }
+        /// <summary>The vehicle the ped is in, or was in last.</summary>
+        public Vehicle LastVehicle { get; private set; }
         public int SeatIndex { get; internal set; }
         public bool IsOnFoot => CurrentVehicle == null;
         public bool IsInVehicle(Vehicle vehicle, bool atGetIn) => vehicle != null && CurrentVehicle == vehicle;
@@ -139,6 +141,7 @@ namespace Rage
             Ped other = vehicle.GetPedOnSeat(seat);
             if (other != null && other != this) other.LeaveCurrentVehicle();
             CurrentVehicle = vehicle;
+            LastVehicle = vehicle;
             SeatIndex = seat;
         }
 
