@@ -243,7 +243,7 @@ namespace SelraNo.Callouts
             {
                 // This yields 1 to 4, so a quarter of the mixed outcomes become a pursuit and the
                 // rest become a conversation.
-                int random_number_1 = new System.Random().Next(1, 5);
+                int random_number_1 = _random.Next(1, 5);
                 if (random_number_1 == 1)
                 {
                     if (Person_01_Blip.Exists())
@@ -260,7 +260,7 @@ namespace SelraNo.Callouts
                     // Facing the player makes the subtitle read as speech directed at the officer.
                     Person_01.Face(Game.LocalPlayer.Character);
                     // This yields 1 to 13, one value for each numbered line below.
-                    int random_number_2 = new System.Random().Next(1, 14);
+                    int random_number_2 = _random.Next(1, 14);
                     if (random_number_2 == 1)
                     {
                         Game.DisplaySubtitle("~y~Subject: ~w~Not sure what happen officer, it just stopped.", 10000);
@@ -325,13 +325,13 @@ namespace SelraNo.Callouts
                         Game.DisplaySubtitle("~y~Subject: ~w~I honestly am not sure how any of this happen officer. Call me a tow please.", 10000);
                     }
                     // This yields 1 to 7. Values 1 to 4 add a scene note, and 5 to 7 add nothing.
-                    int random_number_3 = new System.Random().Next(1, 8);
+                    int random_number_3 = _random.Next(1, 8);
                     if (random_number_3 == 1)
                     {
                         Game.DisplayNotification("WEB_LOSSANTOSPOLICEDEPT", "WEB_LOSSANTOSPOLICEDEPT", "SelraNo", "~y~Scene Observation~w~", "Vehicle has a ~r~BOLO ~w~for being used in ~y~drug smuggling operators.");
                         // This yields 1 or 2, so the drugs are only present half the time the note
                         // is shown.
-                        int random_number_4 = new System.Random().Next(1, 3);
+                        int random_number_4 = _random.Next(1, 3);
                         if (random_number_4 == 1)
                         {
                         }
@@ -353,7 +353,7 @@ namespace SelraNo.Callouts
                         Game.DisplayNotification("WEB_LOSSANTOSPOLICEDEPT", "WEB_LOSSANTOSPOLICEDEPT", "SelraNo", "~y~Scene Observation~w~", "Vehicle has damage located near the trunk latch.");
                         // This yields 1 or 2, so the note is only backed by a search result half
                         // the time.
-                        int random_number_7 = new System.Random().Next(1, 3);
+                        int random_number_7 = _random.Next(1, 3);
                         if (random_number_7 == 1)
                         {
                         }
