@@ -228,6 +228,7 @@ namespace SelraNo.Callouts
                     // FIGHTING COPS/PLAYER (WEAPONS)
 
                     GameFiber.Sleep(3000);
+                    if (!Person_01_Blip.Exists() || !Person_02_Blip.Exists()) return;
 
                     Person_01_Blip.Color = System.Drawing.Color.Red;
                     Person_02_Blip.Color = System.Drawing.Color.Red;
@@ -299,7 +300,7 @@ namespace SelraNo.Callouts
                 }
                 else
                 {
-                    Random rnd = new Random();
+                    Random rnd = _random_2;
                     // The second roll gives 1 to 8, one value for each numbered branch below.
                     int pickup = rnd.Next(1, 9);
 
