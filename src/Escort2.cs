@@ -297,7 +297,8 @@ namespace SelraNo.Callouts
         {
             base.End();
             // Ending before FinishTask's wait is over (the guard died, or the End key) is no
-            // delivery: FinishTask checks this state before it reports success.
+            // delivery: FinishTask checks this state before it reports success, and the
+            // pursuers and the ambush before they turn hostile.
             state = EEscort2State.Failed;
             if (Person_01.Exists())
             {
@@ -371,6 +372,10 @@ namespace SelraNo.Callouts
                         // ms.
                         int sleeperTime = new Random().Next(6000, 18000);
                         GameFiber.Sleep(sleeperTime);
+                        if (state == EEscort2State.Failed)
+                        {
+                            return;
+                        }
                         // The pursuers' vehicle is moved to a street point about 600 units from
                         // the player so the chase starts nearby.
                         Vehicle_02.Position = World.GetNextPositionOnStreet(Game.LocalPlayer.Character.Position.Around(600f));
@@ -398,6 +403,10 @@ namespace SelraNo.Callouts
                 Person_03.Tasks.Wander();
                 // The peds wander for 6 seconds before they arm and turn hostile.
                 GameFiber.Sleep(6000);
+                if (state == EEscort2State.Failed)
+                {
+                    return;
+                }
                 Person_02.RelationshipGroup = "Hostiles";
                 Person_03.RelationshipGroup = "Hostiles";
                 Person_02.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
