@@ -49,7 +49,7 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Home Invasion~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with ~r~extreme ~w~caution.");
 
-                            Random innocentRandom = new Random();
+                            Random innocentRandom = descRandom;
                             // Next(1, 6) gives 1 to 5; only 1 to 3 plant anything, so 4 and 5
                             // leave the suspect and vehicle with no evidence.
                             int innocentNum2 = innocentRandom.Next(1, 6);
@@ -81,7 +81,7 @@ namespace SelraNo.Callouts
                         else if (num == 2)
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Catalytic Converter Theft~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with ~r~extreme ~w~caution.");
-                            Random innocentRandom = new Random();
+                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; values 3 and 4 match no branch and plant
                             // nothing.
                             int innocentNum2 = innocentRandom.Next(1, 5);
@@ -102,7 +102,7 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Human Trafficking~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with ~r~extreme ~w~caution.");
 
-                            Random innocentRandom = new Random();
+                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; only value 4 plants nothing.
                             int innocentNum2 = innocentRandom.Next(1, 5);
                             if (innocentNum2 == 1)
@@ -132,7 +132,7 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Drug Smuggling~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with caution.");
 
-                            Random innocentRandom = new Random();
+                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; value 4 plants nothing.
                             int innocentNum2 = innocentRandom.Next(1, 5);
                             if (innocentNum2 == 1)
@@ -175,7 +175,7 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Shoplifting~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with caution.");
 
-                            Random innocentRandom = new Random();
+                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; value 4 plants nothing.
                             int innocentNum2 = innocentRandom.Next(1, 5);
                             if (innocentNum2 == 1)
