@@ -132,27 +132,31 @@ namespace SelraNo.Callouts
             }
             else
             {
+                SS = new RelationshipGroup("SANTOSSNIPER");
+                SS.SetRelationshipWith(RelationshipGroup.Player, Relationship.Hate);
                 Chong = new Ped(SpawnPoint.Around(25));
                 Chong.BlockPermanentEvents = true;
                 Chong.IsPersistent = true;
                 Chong.Inventory.GiveNewWeapon("WEAPON_MICROSMG", 26969, true);
-                // The spawn spot above is replaced by a street point 300 to 500 units from the
-                // player, not from SpawnPoint.
-                Chong.Position = World.GetNextPositionOnStreet(Game.LocalPlayer.Character.Position.Around(300f, 500f));
+                // The spawn spot above is replaced by a street point near SpawnPoint.
+                Chong.Position = World.GetNextPositionOnStreet(SpawnPoint.Around(25));
+                Chong.RelationshipGroup = SS;
                 Chong.Tasks.FightAgainstClosestHatedTarget(75f);
 
                 Mike = new Ped(SpawnPoint.Around(25));
                 Mike.BlockPermanentEvents = true;
                 Mike.IsPersistent = true;
                 Mike.Inventory.GiveNewWeapon("WEAPON_MICROSMG", 26969, true);
-                Mike.Position = World.GetNextPositionOnStreet(Game.LocalPlayer.Character.Position.Around(300f, 500f));
+                Mike.Position = World.GetNextPositionOnStreet(SpawnPoint.Around(25));
+                Mike.RelationshipGroup = SS;
                 Mike.Tasks.FightAgainstClosestHatedTarget(75f);
 
                 William = new Ped(SpawnPoint.Around(25));
                 William.BlockPermanentEvents = true;
                 William.IsPersistent = true;
                 William.Inventory.GiveNewWeapon("WEAPON_MICROSMG", 26969, true);
-                William.Position = World.GetNextPositionOnStreet(Game.LocalPlayer.Character.Position.Around(300f, 500f));
+                William.Position = World.GetNextPositionOnStreet(SpawnPoint.Around(25));
+                William.RelationshipGroup = SS;
                 William.Tasks.FightAgainstClosestHatedTarget(75f);
             }
         }
