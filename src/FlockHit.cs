@@ -110,22 +110,19 @@ namespace SelraNo.Callouts
         public override bool OnCalloutAccepted()
         {
             Person_01 = new Ped(SpawnPoint);
+            if (!Person_01.Exists()) return false;
             Person_01.IsPersistent = true;
             Person_01.BlockPermanentEvents = true;
 
             Vehicle_01_Name = GetUsableVehicle();
             Vehicle_01 = new Vehicle(Vehicle_01_Name, SpawnPoint);
+            if (!Vehicle_01.Exists()) return false;
             Vehicle_01.IsPersistent = true;
             Person_01.WarpIntoVehicle(Vehicle_01, -1);
 
             Game.DisplayNotification("WEB_LOSSANTOSPOLICEDEPT", "WEB_LOSSANTOSPOLICEDEPT", "Dispatch", "~r~Flock Alert~w~", 
             $"Flock has reported a positive hit on a wanted vehicle. Vehicle description: {Vehicle_01_Name}.");
 
-
-            // These checks come after both entities are already used, so a failed spawn still
-            // reaches the spawn calls above before the callout is declined.
-            if (!Person_01.Exists()) return false;
-            if (!Vehicle_01.Exists()) return false;
 
                 Person_01_Persona = Functions.GetPersonaForPed(Person_01);
                 Functions.SetVehicleOwnerName(Vehicle_01, Person_01_Persona.FullName);   
