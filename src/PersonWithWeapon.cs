@@ -161,7 +161,7 @@ namespace SelraNo.Callouts
                 {
                     // This gives 1 or 2: an even split between returning with the ped still
                     // wandering and starting a pursuit.
-                    int tempIntState2 = new Random().Next(1, 3);
+                    int tempIntState2 = _random.Next(1, 3);
                     if (tempIntState2 == 1)
                     {
                         return;
@@ -204,7 +204,7 @@ namespace SelraNo.Callouts
                 {
                     // This gives 1 to 5: 1 starts a pursuit, 2 surrenders, and 3 to 5 (3 in 5)
                     // leave the ped wandering.
-                    int tempIntState3 = new Random().Next(1, 6);
+                    int tempIntState3 = _random.Next(1, 6);
                     if (tempIntState3 == 1)
                     {
                         state = EPersonWithWeaponState.Fleeing;
