@@ -370,7 +370,7 @@ namespace SelraNo.Callouts
                 this.state = ERoadRage2State.Fleeing;
                 this.Pursuit = Functions.CreatePursuit();
                 Functions.SetPursuitIsActiveForPlayer(this.Pursuit, true);
-                Functions.AddPedToPursuit(this.Pursuit, this.Person_02);
+                Functions.AddPedToPursuit(this.Pursuit, this.Person_01);
             }
         }
         /// <summary>
