@@ -178,6 +178,7 @@ namespace SelraNo.Callouts
             Game.DisplayHelp("Callout ended.");
             // Stops the combat retasking in the timer fiber, so no tasks go to dismissed peds.
             runMissionTimer = false;
+            calloutEnded = true;
         }
 
         public void StartShootingChase_01()
@@ -248,13 +249,14 @@ namespace SelraNo.Callouts
         }
 
         private bool runMissionTimer = false;
+        private bool calloutEnded = false;
         /// <summary>
-        /// Runs on its own fiber for the life of the callout; nothing here exits the loop, so
-        /// clearing runMissionTimer only stops the retasking, not the fiber.
+        /// Runs on its own fiber for the life of the callout; the loop exits once the callout
+        /// ends, while clearing runMissionTimer alone only stops the retasking, not the fiber.
         /// </summary>
         private void ProcessMissionTimer()
         {
-            while (true)
+            while (!calloutEnded)
             {
                 // Yield every tick so this loop never blocks the game; without it the fiber would
                 // hang the game thread.
@@ -264,19 +266,19 @@ namespace SelraNo.Callouts
                 {
                     if (SuspectVehicle.Exists())
                     {
-                        // Combat is reissued every tick while the passenger is alive and still in
-                        // the car, so the task keeps getting reapplied instead of being set once.
-                        if (Suspect2.Exists() && Suspect2.IsInVehicle(SuspectVehicle, true) && (Suspect2.IsAlive))
+                        // Combat is issued again when a passenger alive and still in the car drops
+                        // out of combat, so it is sent back after the player.
+                        if (Suspect2.Exists() && Suspect2.IsInVehicle(SuspectVehicle, true) && (Suspect2.IsAlive) && !Suspect2.IsInCombat)
                         {
                             NativeFunction.Natives.TaskCombatPed(Suspect2, Game.LocalPlayer.Character, 0, 16);
                         }
 
-                        if (Suspect3.Exists() && Suspect3.IsInVehicle(SuspectVehicle, true) && (Suspect3.IsAlive))
+                        if (Suspect3.Exists() && Suspect3.IsInVehicle(SuspectVehicle, true) && (Suspect3.IsAlive) && !Suspect3.IsInCombat)
                         {
                             NativeFunction.Natives.TaskCombatPed(Suspect3, Game.LocalPlayer.Character, 0, 16);
                         }
 
-                        if (Suspect4.Exists() && Suspect4.IsInVehicle(SuspectVehicle, true) && (Suspect4.IsAlive))
+                        if (Suspect4.Exists() && Suspect4.IsInVehicle(SuspectVehicle, true) && (Suspect4.IsAlive) && !Suspect4.IsInCombat)
                         {
                             NativeFunction.Natives.TaskCombatPed(Suspect4, Game.LocalPlayer.Character, 0, 16);
                         }
