@@ -445,13 +445,14 @@ namespace SelraNo.Callouts
 
                 // This needs the action key, the Arrived state, the player within 1 unit of the
                 // guard, and the guard not yet spoken to. Once both talks set the state to
-                // Investigating, neither talk can start again.
+                // Investigating, neither talk can start again. The else lets one key press start
+                // one talk, though the suspect stands within reach of the guard.
                 if (Game.IsKeyDown(Settings.ActionKey) && state == EShopliftingState.Arrived && Game.LocalPlayer.Character.DistanceTo(Person_01) <= 1f && Person_01_SpokenTo == 0) 
                 {
                     this.TalkToPerson_01();
                 }
 
-                if (Game.IsKeyDown(Settings.ActionKey) && state == EShopliftingState.Arrived && Game.LocalPlayer.Character.DistanceTo(Person_02) <= 1f && Person_02_SpokenTo == 0) 
+                else if (Game.IsKeyDown(Settings.ActionKey) && state == EShopliftingState.Arrived && Game.LocalPlayer.Character.DistanceTo(Person_02) <= 1f && Person_02_SpokenTo == 0) 
                 {
                     this.TalkToPerson_02();
                 }

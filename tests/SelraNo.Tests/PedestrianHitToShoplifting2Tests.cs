@@ -233,13 +233,14 @@ namespace SelraNo.Tests
     public class ShopliftingTests
     {
         [Fact]
-        public void BothTalkOnTheActionKeyThenOneDecisionAndTheEndKeyClearsTheScene()
+        public void EachTalksOnItsOwnActionKeyThenOneDecisionAndTheEndKeyClearsTheScene()
         {
             using (var s = new HostSession())
             {
                 int guard = s.TalkWhenTheSubjectWaits("Shoplifting", @"^Ped .*blip #\d+ \w+ route");
                 int suspect = s.World(@"^Ped (?!.* dismissed).* persistent").First(n => n > 2 && n != guard);
-                s.TickUntil("[help] Based on the information gathered");
+                s.TickUntil("[help] This subject has nothing else to say. Press ~y~Y~w~ to interact with the other subject.");
+                s.TalkTo(suspect, "[help] Based on the information gathered");
                 s.Send("tick 100");
                 Assert.Single(Regex.Matches(s.Output, Regex.Escape("[help] Based on the information gathered")));
                 Assert.Single(Regex.Matches(s.Output, Regex.Escape($"[task] #{suspect} clear")));
