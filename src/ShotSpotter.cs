@@ -17,6 +17,7 @@ namespace SelraNo.Callouts
         private static Random _random = new Random();
         private Vector3 SpawnPoint;
         private Blip SearchArea;
+        private GameFiber ScenarioFiber;
 
         public static string GetUsableVehicle()
         {
@@ -109,6 +110,10 @@ namespace SelraNo.Callouts
         {
             // Every entity is checked with Exists before use, because a ped can be gone by now.
             base.End();
+            if (ScenarioFiber != null && ScenarioFiber.IsAlive)
+            {
+                ScenarioFiber.Abort();
+            }
             if (Person_01.Exists())
             {
                 Person_01.Dismiss();
@@ -132,7 +137,7 @@ namespace SelraNo.Callouts
         {
             // Runs on its own fiber so the Sleep calls below pause only this scene and not
             // Process, which keeps checking the end key while the scene waits.
-            GameFiber.StartNew(delegate ()
+            ScenarioFiber = GameFiber.StartNew(delegate ()
             {
                 Game.DisplayHelp("Search for the suspects.");
                 // Next(1, 8) yields 1 through 7. Values 1 to 6 pick a branch below, and 7 falls
