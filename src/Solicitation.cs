@@ -112,7 +112,7 @@ namespace SelraNo.Callouts
             new CustomItem("a_m_y_acult_01", new Vector3(-616.615f, -484.403f, 34.7466f), 26.5293f),
             new CustomItem("u_m_y_militarybum", new Vector3(-651.523f, -546.396f, 34.7515f), 228.109f),
             new CustomItem("ig_ramp_hic", new Vector3(-652.465f, -567.233f, 35.043f), 347.269f),
-            new CustomItem("bg_m_m_chigoon_01us", new Vector3(-631.291f, -541.585f, 34.968f), 357.77f),
+            new CustomItem("g_m_m_chigoon_01", new Vector3(-631.291f, -541.585f, 34.968f), 357.77f),
             new CustomItem("g_m_m_chigoon_01", new Vector3(-526.407f, -1278.58f, 26.1984f), 75.4352f),
             new CustomItem("g_m_m_chigoon_01", new Vector3(-853.684f, -127.992f, 37.6876f), 121.572f),
         };
@@ -136,7 +136,7 @@ namespace SelraNo.Callouts
             new CustomItem("u_m_y_militarybum", new Vector3(-2547.28f, 2327.61f, 33.0599f), 289.789f),
             new CustomItem("ig_ramp_hic", new Vector3(-2577.38f, 2327.77f, 33.06f), 264.287f),
             new CustomItem("ig_ramp_hic", new Vector3(-2695.97f, 2296.89f, 18.8191f), 224.384f),
-            new CustomItem("cu_m_y_militarybumoach", new Vector3(-2643.19f, 2738.37f, 16.6932f), 355.25f),
+            new CustomItem("u_m_y_militarybum", new Vector3(-2643.19f, 2738.37f, 16.6932f), 355.25f),
             new CustomItem("a_m_m_salton_03", new Vector3(-2207.47f, 4278.65f, 48.3494f), 180.571f),
             new CustomItem("u_m_y_militarybum", new Vector3(-770.658f, 5511.93f, 34.9525f), 49.8339f),
             new CustomItem("u_m_y_militarybum", new Vector3(-407.752f, 5984.59f, 31.6737f), 4.68609f),
@@ -146,7 +146,7 @@ namespace SelraNo.Callouts
             new CustomItem("a_m_m_salton_03", new Vector3(1727.38f, 6411.2f, 35.001f), 147.851f),
             new CustomItem("u_m_y_militarybum", new Vector3(1702.03f, 6424.66f, 32.6374f), 229.297f),
             new CustomItem("u_m_y_militarybum", new Vector3(1589.04f, 6430.82f, 25.1855f), 275.248f),
-            new CustomItem("coaa_m_m_salton_03ch", new Vector3(298.938f, 2629.74f, 44.5949f), 165.91f),
+            new CustomItem("a_m_m_salton_03", new Vector3(298.938f, 2629.74f, 44.5949f), 165.91f),
             new CustomItem("u_m_y_militarybum", new Vector3(273.79f, 2643.87f, 44.4389f), 356.05f),
             new CustomItem("a_m_m_salton_03", new Vector3(364.61f, 2625.17f, 44.6034f), 33.2594f),
             new CustomItem("u_m_y_militarybum", new Vector3(591.669f, 2741.59f, 42.0467f), 183.063f),
@@ -343,16 +343,17 @@ namespace SelraNo.Callouts
             Game.DisplayNotification("WEB_LOSSANTOSPOLICEDEPT", "WEB_LOSSANTOSPOLICEDEPT", "Dispatch", "~y~Solicitation~w~", "Head to the location and remove the solicitor.");
 
             Person_01 = new Ped(pedName, SpawnPoint, pedHeading);
-            // Persistent keeps the engine from cleaning the ped up while the callout runs.
-            // Blocking permanent events stops ambient reactions from overriding the tasks given
-            // later.
-            Person_01.IsPersistent = true;
-            Person_01.BlockPermanentEvents = true;
 
             // If the model failed to load, the ped does not exist. The callout then returns false
             // before any blip or state is set up.
             if (Person_01.Exists())
             {
+                // Persistent keeps the engine from cleaning the ped up while the callout runs.
+                // Blocking permanent events stops ambient reactions from overriding the tasks given
+                // later.
+                Person_01.IsPersistent = true;
+                Person_01.BlockPermanentEvents = true;
+
                 state = ESolicitationState.EnRoute;
 
                 tempBlip_01 = Person_01.AttachBlip();
