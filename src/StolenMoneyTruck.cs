@@ -40,6 +40,7 @@ namespace SelraNo.Callouts
 
         private bool PursuitCreated;
         private bool runMissionTimer = false;
+        private bool calloutEnded = false;
 
         /// <summary>
         /// Returns a random vehicle model from a predefined list.
@@ -202,6 +203,7 @@ namespace SelraNo.Callouts
             Game.DisplayHelp("Callout ended.");
             // Stops the re-tasking loop so that dismissed peds are no longer given combat tasks.
             runMissionTimer = false;
+            calloutEnded = true;
         }
 
         /// <summary>
@@ -285,7 +287,7 @@ namespace SelraNo.Callouts
         {
             // This fiber starts when the callout is accepted but does nothing until
             // runMissionTimer is set.
-            while (true)
+            while (!calloutEnded)
             {
                 // Yields every tick before anything else, so the loop never blocks the game, even
                 // while it is idle.
@@ -297,22 +299,22 @@ namespace SelraNo.Callouts
                 if (SuspectVehicle.Exists())
                 {
                     // Suspect2 is still in the vehicle and alive
-                    if (Suspect2.Exists() && Suspect2.IsInVehicle(SuspectVehicle, true) && Suspect2.IsAlive)
+                    if (Suspect2.Exists() && Suspect2.IsInVehicle(SuspectVehicle, true) && Suspect2.IsAlive && !Suspect2.IsInCombat)
                     {
-                        // The combat task is issued again every tick, so a passenger who drops the
-                        // task is sent back after the player. Passengers who leave the truck or
+                        // The combat task is issued again when a passenger drops out of combat, so
+                        // it is sent back after the player. Passengers who leave the truck or
                         // die are no longer tasked.
                         NativeFunction.Natives.TaskCombatPed(Suspect2, Game.LocalPlayer.Character, 0, 16);
                     }
 
                     // Suspect3 is still in the vehicle and alive
-                    if (Suspect3.Exists() && Suspect3.IsInVehicle(SuspectVehicle, true) && Suspect3.IsAlive)
+                    if (Suspect3.Exists() && Suspect3.IsInVehicle(SuspectVehicle, true) && Suspect3.IsAlive && !Suspect3.IsInCombat)
                     {
                         NativeFunction.Natives.TaskCombatPed(Suspect3, Game.LocalPlayer.Character, 0, 16);
                     }
 
                     // Suspect4 is still in the vehicle and alive
-                    if (Suspect4.Exists() && Suspect4.IsInVehicle(SuspectVehicle, true) && Suspect4.IsAlive)
+                    if (Suspect4.Exists() && Suspect4.IsInVehicle(SuspectVehicle, true) && Suspect4.IsAlive && !Suspect4.IsInCombat)
                     {
                         NativeFunction.Natives.TaskCombatPed(Suspect4, Game.LocalPlayer.Character, 0, 16);
                     }

@@ -125,6 +125,8 @@ namespace Rage
         public Vehicle LastVehicle { get; private set; }
         public int SeatIndex { get; internal set; }
         public bool IsOnFoot => CurrentVehicle == null;
+        /// <summary>True while a fight task is active.</summary>
+        public bool IsInCombat => Tasks.CurrentTask != null && Tasks.CurrentTask.IsActive && Tasks.CurrentTask.Name.StartsWith("fight");
         public bool IsInVehicle(Vehicle vehicle, bool atGetIn) => vehicle != null && CurrentVehicle == vehicle;
 
         public override Vector3 Position

@@ -1,5 +1,6 @@
 // Stand-in for the RAGE Plugin Hook SDK: NativeFunction.Natives. Any native name and arguments are taken; the result is
-// default(T), except for the ped headshot natives whose answers the plug-in reads to go on.
+// default(T), except for the ped headshot natives whose answers the plug-in reads to go on. TASK_COMBAT_PED gives the
+// ped a fight task, which Ped.IsInCombat reads.
 using System;
 using System.Collections.Generic;
 using System.Dynamic;
@@ -24,6 +25,7 @@ namespace Rage.Native
                 if (name == "REGISTERPEDHEADSHOT") { lock (headshots) { answer = ++lastHeadshot; headshots.Add(lastHeadshot); } }
                 else if (name == "ISPEDHEADSHOTREADY") { lock (headshots) answer = args.Length > 0 && headshots.Contains(Convert.ToInt32(args[0])); }
                 else if (name == "GETPEDHEADSHOTTXDSTRING") answer = "CHAR_HEADSHOT_" + (args.Length > 0 ? args[0] : "");
+                else if (name == "TASKCOMBATPED" && args.Length > 1 && args[0] is Ped ped) ped.Tasks.FightAgainst(args[1] as Ped);
                 result = t == null ? answer : answer != null ? Convert.ChangeType(answer, t) : t.IsValueType ? Activator.CreateInstance(t) : null;
                 return true;
             }
