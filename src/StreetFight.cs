@@ -26,6 +26,7 @@ namespace SelraNo.Callouts
         private LHandle Pursuit;
         private Vector3 SpawnPoint;
         private Blip SearchArea;
+        private GameFiber ScenarioFiber;
 
         public static string GetUsableVehicle()
         {
@@ -188,6 +189,7 @@ namespace SelraNo.Callouts
             // The base End runs first so LSPDFR marks the callout finished before the peds are
             // released.
             base.End();//We follow the method because we need to
+            if (ScenarioFiber != null && ScenarioFiber.IsAlive) { ScenarioFiber.Abort(); }
 
             // Each handle is checked before use, because peds may already be gone, killed or
             // cleaned up.
@@ -202,7 +204,7 @@ namespace SelraNo.Callouts
         {
             // The scenario runs on its own fiber, so the Sleep calls below wait without stalling
             // Process, which keeps checking the end key and the pursuit.
-            GameFiber.StartNew(delegate //Creates new ped actions.
+            ScenarioFiber = GameFiber.StartNew(delegate //Creates new ped actions.
             {
                 Game.DisplayHelp("Search for the suspects.");
                 Random rando = new Random();
