@@ -664,6 +664,7 @@ namespace SelraNo.Callouts
                     {
                         Person_01.Tasks.LeaveVehicle(Vehicle_01, LeaveVehicleFlags.LeaveDoorOpen).WaitForCompletion();
                         Person_01.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
+                        Person_01.Tasks.EnterVehicle(Vehicle_01, -1).WaitForCompletion();
                         Person_01.Tasks.ChaseWithGroundVehicle(Game.LocalPlayer.Character);
                     }
                     else
@@ -893,7 +894,7 @@ namespace SelraNo.Callouts
                 {
                     Person_01.Tasks.LeaveVehicle(Vehicle_01, LeaveVehicleFlags.LeaveDoorOpen).WaitForCompletion();
                     Person_01.Inventory.GiveNewWeapon(GetRandomMeleeWeapon(), 500, true);
-                    Person_01.Tasks.ChaseWithGroundVehicle(Game.LocalPlayer.Character);
+                    Person_01.Tasks.FightAgainst(Game.LocalPlayer.Character);
                 }
                 else if (scenario == 5)
                 {
