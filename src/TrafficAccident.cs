@@ -55,8 +55,8 @@ namespace SelraNo.Callouts
 
         private int Person_03_SpokenTo = 0;
         /// <summary>
-        /// One shared generator for the static pickers. The other methods each create their own
-        /// Random instead.
+        /// One shared generator for the static pickers and the rolls made on accept. Most other
+        /// methods create their own Random instead.
         /// </summary>
         private static System.Random _random = new System.Random();
         public static String GetUsableVehicle()
@@ -215,7 +215,7 @@ namespace SelraNo.Callouts
         {
             // Next(1, 3) yields only 1 or 2, so a third vehicle and person appear half of the
             // time.
-            int caseType = new System.Random().Next(1, 3);
+            int caseType = _random.Next(1, 3);
 
             // MVA gates every use of Person_03, Vehicle_03 and Person_03_Blip elsewhere. Those
             // fields stay null when it is false.
@@ -229,7 +229,7 @@ namespace SelraNo.Callouts
 
             // Also 1 or 2, evenly. Type 1 runs a random scene event on arrival; type 2 has the
             // player interview each person.
-            int motiveType = new System.Random().Next(1, 3);
+            int motiveType = _random.Next(1, 3);
 
             if (motiveType == 1)
             {
@@ -281,7 +281,7 @@ namespace SelraNo.Callouts
 
             // Chooses one of two layouts for the second car relative to the first, so repeat calls
             // don't always look the same.
-            int offsetType = new System.Random().Next(1, 3);
+            int offsetType = _random.Next(1, 3);
 
             // Position victim car based on type
             if (offsetType == 1)
