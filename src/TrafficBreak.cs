@@ -474,7 +474,8 @@ namespace SelraNo.Callouts
                 tempBlip_01.Delete();
             if (SearchArea.Exists())
                 SearchArea.Delete();
-            timerBarPool.Clear();
+            if (timerBarPool != null)
+                timerBarPool.Clear();
             Game.DisplayHelp("Callout ended.");
         }
 
