@@ -323,6 +323,7 @@ namespace SelraNo.Callouts
                 {
                     Person_01.Tasks.LeaveVehicle(Vehicle_01, LeaveVehicleFlags.LeaveDoorOpen).WaitForCompletion();
                     Person_01.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
+                    Person_01.Tasks.EnterVehicle(Vehicle_01, -1).WaitForCompletion();
                     Person_01.Tasks.ChaseWithGroundVehicle(Game.LocalPlayer.Character);
                 }
                 else if (randomNumber > 6 && randomNumber < 10)
