@@ -433,8 +433,8 @@ namespace SelraNo.Callouts
                 {
                     Person_01.Tasks.LeaveVehicle(Vehicle_01, LeaveVehicleFlags.LeaveDoorOpen).WaitForCompletion();
                     Person_01.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
-                    // The ped gets a firearm before the chase task is given.
-                    Person_01.Tasks.ChaseWithGroundVehicle(Game.LocalPlayer.Character);
+                    // The ped gets a firearm before the fight task, which goes after the player on foot.
+                    Person_01.Tasks.FightAgainst(Game.LocalPlayer.Character);
                 }
 
                 // Person dies from the crash
