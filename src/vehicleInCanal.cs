@@ -296,7 +296,7 @@ namespace SelraNo.Callouts
                 {
                     Person_01.Tasks.LeaveVehicle(Vehicle_01, LeaveVehicleFlags.None).WaitForCompletion();
                     Person_01.Inventory.GiveNewWeapon(GetRandomWeapon(), 500, true);
-                    Person_01.Tasks.ChaseWithGroundVehicle(Game.LocalPlayer.Character);
+                    Person_01.Tasks.FightAgainst(Game.LocalPlayer.Character);
                 }
 
                 // Person dies from the crash
