@@ -109,7 +109,7 @@ namespace SelraNo.Callouts
 					{
 						// Next(1, 3) gives 1 or 2: on 1 the suspect gets no task and stays put, on
 						// 2 a pursuit starts.
-						int num_02 = new Random().Next(1, 3);
+						int num_02 = _random.Next(1, 3);
 						if (num_02 == 1)
 						{
 							return;
@@ -164,7 +164,7 @@ namespace SelraNo.Callouts
 					{
 						// Next(1, 4) gives 1 to 3; only 1 starts a pursuit, so 2 in 3 of these
 						// rolls leave the suspect with no task.
-						int num_04 = new Random().Next(1, 4);
+						int num_04 = _random.Next(1, 4);
 						if (num_04 != 1)
 						{
 							return;
@@ -218,7 +218,7 @@ namespace SelraNo.Callouts
 					{
 						// Next(1, 6) gives 1 to 5: 1 starts a pursuit, 2 drives off, and 3 to 5
 						// assign no task.
-						int num_06 = new Random().Next(1, 6);
+						int num_06 = _random.Next(1, 6);
 						if (num_06 == 1)
 						{
 							if (SuspectBlip.Exists())
