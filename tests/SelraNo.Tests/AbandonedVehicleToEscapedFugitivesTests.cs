@@ -162,6 +162,17 @@ namespace SelraNo.Tests
                 s.EndsCleanly("DepartmentOperation");
             }
         }
+
+        [Fact]
+        public void PlayerWhoArrivesOnFootIsStillOfferedTheBike()
+        {
+            using (var s = new HostSession())
+            {
+                s.Accept("DepartmentOperation");
+                Assert.Contains("[help] Press ~y~Y ~w~at the back of your vehicle to spawn a police bike / atv.", s.Send("leave", "goto callout", "tick"));
+                s.NoException();
+            }
+        }
     }
 
     public class DisabledVehicleTests

@@ -63,12 +63,14 @@ namespace SelraNo.Tests
         }
 
         [Fact]
-        public void EndKeyClearsTheScene()
+        public void EndKeyClearsTheSceneAndNoPursuersFollow()
         {
             using (var s = new HostSession())
             {
-                StartEscort(s);
+                s.PlayUntil("Callout Type = 2", 50, () => s.Accept("Escort2"));
+                s.Send("goto ped " + s.One(@"^Ped .* persistent in #\d+ .*blip #\d+ \w+ route"), "tick 3");
                 s.EndsCleanly("Escort2");
+                Assert.DoesNotContain("[task]", s.Send("tick 200"));
             }
         }
     }

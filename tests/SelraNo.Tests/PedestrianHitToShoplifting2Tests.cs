@@ -169,7 +169,17 @@ namespace SelraNo.Tests
         public void SuspectThatFleesIsChasedUntilArrested()
         {
             using (var s = new HostSession())
-                s.PursuitEndsTheCallout("RoadRage2", 200, () => { s.Accept("RoadRage2"); return s.Send("goto callout", "tick 5"); });
+            {
+                int suspect = 0;
+                string chase = null;
+                s.PursuitEndsTheCallout("RoadRage2", 200, () =>
+                {
+                    s.Accept("RoadRage2");
+                    suspect = s.One(@"^Ped .* persistent in #\d+ task: cruise");
+                    return chase = s.Send("goto callout", "tick 5");
+                });
+                Assert.Matches($@"\[pursuit\] #\d+ suspect #{suspect}\b", chase);
+            }
         }
     }
 
@@ -223,6 +233,8 @@ namespace SelraNo.Tests
                 Assert.NotEmpty(s.World(@"^Ped .* persistent in #\d+ .*blip"));
                 // Process waits 8 s after starting the chase before it checks the pursuit again.
                 s.PursuitEndsTheCallout("ShootingChase", 1, () => s.Send("goto callout", "tick 90"));
+                // The three passengers are sent into combat once, not again on every tick.
+                Assert.Equal(3, Regex.Matches(s.Output, @"\[task\] #\d+ fight #1").Count);
             }
         }
 

@@ -1,4 +1,5 @@
 using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace SelraNo.Tests
@@ -55,8 +56,23 @@ namespace SelraNo.Tests
             }
         }
 
+        /// <summary>Shared by ShotSpotter and StreetFight: suspects who wander before they turn on the officer turn on
+        /// no one once the End key has ended the callout.</summary>
+        internal static void WanderingSuspectsDoNothingOnceEnded(string name)
+        {
+            using (var s = new HostSession())
+            {
+                s.PlayUntil(@"(\[task\] #\d+ wander[\s\S]*){3}", 100, () => { s.Accept(name); return s.Send("goto callout", "tick"); });
+                s.EndsCleanly(name);
+                Assert.DoesNotContain("[task]", s.Send("tick 460"));
+            }
+        }
+
         [Fact]
         public void SuspectsAreSearchedForAndTheEndKeyClearsTheScene() => SuspectsAreSearchedFor("ShotSpotter");
+
+        [Fact]
+        public void WanderingSuspectsDoNothingOnceTheCalloutHasEnded() => WanderingSuspectsDoNothingOnceEnded("ShotSpotter");
     }
 
     public class SilentAlarmTests
@@ -150,6 +166,8 @@ namespace SelraNo.Tests
                 s.One(@"^Vehicle stockade .* persistent");
                 // Process waits 8 s after starting the chase before it checks the pursuit again.
                 s.PursuitEndsTheCallout("StolenMoneyTruck", 1, () => s.Send("goto callout", "tick 90"));
+                // The three passengers are sent into combat once, not again on every tick.
+                Assert.Equal(3, Regex.Matches(s.Output, @"\[task\] #\d+ fight #1").Count);
             }
         }
 
@@ -161,6 +179,9 @@ namespace SelraNo.Tests
     {
         [Fact]
         public void SuspectsAreSearchedForAndTheEndKeyClearsTheScene() => ShotSpotterTests.SuspectsAreSearchedFor("StreetFight");
+
+        [Fact]
+        public void WanderingSuspectsDoNothingOnceTheCalloutHasEnded() => ShotSpotterTests.WanderingSuspectsDoNothingOnceEnded("StreetFight");
     }
 
     public class TestingTests
