@@ -300,9 +300,8 @@ namespace SelraNo.Callouts
                 }
                 else
                 {
-                    Random rnd = _random_2;
                     // The second roll gives 1 to 8, one value for each numbered branch below.
-                    int pickup = rnd.Next(1, 9);
+                    int pickup = _random_2.Next(1, 9);
 
                     if (pickup == 1)
                     {

@@ -49,10 +49,9 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Home Invasion~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with ~r~extreme ~w~caution.");
 
-                            Random innocentRandom = descRandom;
                             // Next(1, 6) gives 1 to 5; only 1 to 3 plant anything, so 4 and 5
                             // leave the suspect and vehicle with no evidence.
-                            int innocentNum2 = innocentRandom.Next(1, 6);
+                            int innocentNum2 = descRandom.Next(1, 6);
                             if (innocentNum2 == 1)
                             {
                                 // Items are appended to whatever searchPed already holds, with no
@@ -81,10 +80,9 @@ namespace SelraNo.Callouts
                         else if (num == 2)
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Catalytic Converter Theft~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with ~r~extreme ~w~caution.");
-                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; values 3 and 4 match no branch and plant
                             // nothing.
-                            int innocentNum2 = innocentRandom.Next(1, 5);
+                            int innocentNum2 = descRandom.Next(1, 5);
                             if (innocentNum2 == 1)
                             {
                                 Person_01.Metadata.searchPed += "~r~Fake police badge";
@@ -102,9 +100,8 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Human Trafficking~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with ~r~extreme ~w~caution.");
 
-                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; only value 4 plants nothing.
-                            int innocentNum2 = innocentRandom.Next(1, 5);
+                            int innocentNum2 = descRandom.Next(1, 5);
                             if (innocentNum2 == 1)
                             {
                                 Person_01.Metadata.searchPed += "~r~pictures of dead bodies";
@@ -132,9 +129,8 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Drug Smuggling~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with caution.");
 
-                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; value 4 plants nothing.
-                            int innocentNum2 = innocentRandom.Next(1, 5);
+                            int innocentNum2 = descRandom.Next(1, 5);
                             if (innocentNum2 == 1)
                             {
                                 Person_01.Metadata.searchPed += "~r~Large quantity of drugs";
@@ -175,9 +171,8 @@ namespace SelraNo.Callouts
                         {
                             Game.DisplayNotification(text, text, Person_01_Persona.FullName, "~y~Shoplifting~w~", "Vehicle Description: ~y~" + Vehicle_01_Name + ". ~w~Approach with caution.");
 
-                            Random innocentRandom = descRandom;
                             // Next(1, 5) gives 1 to 4; value 4 plants nothing.
-                            int innocentNum2 = innocentRandom.Next(1, 5);
+                            int innocentNum2 = descRandom.Next(1, 5);
                             if (innocentNum2 == 1)
                             {
                                 Vehicle_01.Metadata.searchVehicle += "~r~Stolen goods";

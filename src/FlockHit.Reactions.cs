@@ -93,8 +93,7 @@ namespace SelraNo.Callouts
                 {
                     // add is 1 or 2. On 1 the suspect only stays on the blip, so a pursuit starts
                     // 1 time in 12 overall from this branch.
-                    Random _random = _random_specialbehavior;
-                    int add = _random.Next(1, 3);
+                    int add = _random_specialbehavior.Next(1, 3);
 
                     if (add == 1)
                     {
@@ -156,10 +155,9 @@ namespace SelraNo.Callouts
                 }
                 else
                 {
-                    Random _random_add = _random;
                     // add is 1 to 3, so a pursuit follows 1 time in 3 here, which is 14 of 57
                     // overall. Any other roll leaves the suspect to be stopped normally.
-                    int add = _random_add.Next(1, 4);
+                    int add = _random.Next(1, 4);
 
                     if (add == 1)
                     {
@@ -219,10 +217,9 @@ namespace SelraNo.Callouts
                 }
                 else
                 {
-                    Random _random_add = _random;
                     // add is 1 to 5. A pursuit or a fast drive-off each follow 1 time in 5, and
                     // the other 3 rolls leave the suspect to be stopped normally.
-                    int add = _random_add.Next(1, 6);
+                    int add = _random.Next(1, 6);
 
                     if (add == 1)
                     {
