@@ -86,9 +86,9 @@ namespace SelraNo.Callouts
                     if (item) EntityExtensions.Delete(item);
                 }
             }
-            if (EntityExtensions.Exists((Rage.IHandleable)Mike)) Mike.Dismiss();
-            if (EntityExtensions.Exists((Rage.IHandleable)Chong)) Chong.Dismiss();
-            if (EntityExtensions.Exists((Rage.IHandleable)William)) William.Dismiss();
+            if (EntityExtensions.Exists(Mike)) Mike.Dismiss();
+            if (EntityExtensions.Exists(Chong)) Chong.Dismiss();
+            if (EntityExtensions.Exists(William)) William.Dismiss();
             Game.DisplayHelp("Callout ended.");
         }
         private void GetDispatched()

@@ -58,7 +58,7 @@ namespace SelraNo.Callouts
                 // The route is turned off before deletion because LSPDFR's pursuit takes over
                 // tracking the suspect.
                 SuspectBlip.IsRouteEnabled = (false);
-                if (EntityExtensions.Exists((Rage.IHandleable)SuspectBlip))
+                if (EntityExtensions.Exists(SuspectBlip))
                 {
                     SuspectBlip.Delete();
                 }
@@ -84,11 +84,11 @@ namespace SelraNo.Callouts
         {
             // The blip may already be gone after the pursuit began, hence the existence checks.
             base.End();
-            if (EntityExtensions.Exists((Rage.IHandleable)Person_01))
+            if (EntityExtensions.Exists(Person_01))
             {
                 Person_01.Dismiss();
             }
-            if (EntityExtensions.Exists((Rage.IHandleable)SuspectBlip))
+            if (EntityExtensions.Exists(SuspectBlip))
             {
                 SuspectBlip.Delete();
             }

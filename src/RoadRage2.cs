@@ -350,7 +350,7 @@ namespace SelraNo.Callouts
             {
                 // WaitForCompletion blocks this fiber until the ped is out of the car, so the
                 // weapon is given and the fight starts only on foot.
-                this.Person_01.Tasks.LeaveVehicle(this.Vehicle_01, (LeaveVehicleFlags)256).WaitForCompletion();
+                this.Person_01.Tasks.LeaveVehicle(this.Vehicle_01, LeaveVehicleFlags.LeaveDoorOpen).WaitForCompletion();
                 // Gives 500 rounds, and true equips the weapon at once.
                 this.Person_01.Inventory.GiveNewWeapon(RoadRage2.GetRandomWeapon(), 500, true);
                 this.Person_01.Tasks.FightAgainst(Game.LocalPlayer.Character);
