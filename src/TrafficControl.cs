@@ -437,8 +437,8 @@ namespace SelraNo.Callouts
                 tempBlip_01.IsRouteEnabled = true;
             }
 
-            // The pool is created only after a successful spawn; End() clears it without a null
-            // check.
+            // The pool is created only after a successful spawn, so End() clears it only if it
+            // exists.
             timerBarPool = new TimerBarPool();
             progressTimerBar = new BarTimerBar("Progress");
             timerBarPool.Add(progressTimerBar);
@@ -522,7 +522,8 @@ namespace SelraNo.Callouts
                 tempBlip_01.Delete();
             }
 
-            timerBarPool.Clear();
+            if (timerBarPool != null)
+                timerBarPool.Clear();
             
             Game.DisplayHelp("Callout ended.");
         }
